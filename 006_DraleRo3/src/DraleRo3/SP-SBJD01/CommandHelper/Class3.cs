@@ -1,0 +1,6 @@
+namespace SP_SBJD01
+{
+	public class ProtocolStub
+	{
+	}
+}

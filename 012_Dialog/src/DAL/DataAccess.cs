@@ -1,0 +1,40 @@
+using System.Data.SQLite;
+using SP_DP100.Helpers;
+
+namespace SP_DP100.DAL
+{
+    public class DataAccess
+    {
+        public static string ConnString => $"Data Source={ConnSqlLiteDbPath}";
+
+        public static string ConnSqlLiteDbPath = "E:\\2022\\SP-DP100\\DataBase\\SP-DP100.db";
+        private SqLiteHelper sqLiteHelper = new SqLiteHelper(ConnString);
+        public DataAccess()
+        {
+        }
+    
+       public SQLiteDataReader GetSlaveParam()
+        {
+            string tableName = "Sys_Slave";
+
+            return sqLiteHelper.ReadFullTable(tableName);
+        }
+        /// <summary>
+        /// 删除从机配置参数
+        /// </summary>
+        /// <param name="slaveID"></param>
+        /// <returns></returns>
+        public bool DeleteSlaveParam(string slaveID)
+        {
+            long id;
+            if (!long.TryParse(slaveID, out id))
+            {
+                return false;
+            }
+            string str = string.Format("DELETE FROM Sys_Slave WHERE SlaveID={0}; ", id);
+            return sqLiteHelper.DeleteValue(str);
+
+        }
+
+    }
+} ;

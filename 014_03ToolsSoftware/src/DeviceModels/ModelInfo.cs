@@ -1,0 +1,6 @@
+namespace DeviceModels
+{
+    public class ModelInfo
+    {
+    }
+}

@@ -1,0 +1,16 @@
+namespace SP_MPT2RS485.Properties
+{
+    [System.CodeDom.Compiler.GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
+    internal sealed class Settings : System.Configuration.ApplicationSettingsBase
+    {
+        private static Settings defaultInstance = (Settings)Synchronized(new Settings());
+
+        public static Settings Default
+        {
+            get
+            {
+                return defaultInstance;
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace TestToolMain
+{
+    public delegate void MenuHandler(MenuNode node);
+}
