@@ -8,7 +8,6 @@ namespace SP_RENLAZA_TELSATRO
     using CommandHelper;
     using TestToolMain;
     using static TestToolMain.LogEntity;
-    using static TestToolMain.TestToolHelper;
     using System.IO.Ports;
     using System.Net.Sockets;
     using System.Net;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace SP_RENLAZA_TELSATRO_LoRa
+namespace TestToolMain.PclCore
 {
 
     public static class TypeConvert
@@ -196,6 +196,19 @@ namespace SP_RENLAZA_TELSATRO_LoRa
                 return sData;
             }
         }
+
+        /// <summary>
+        /// 转16进制字符串，字节之间以空格分隔（日志显示用）
+        /// </summary>
+        public static string ToHexString2(this byte[] byData)
+        {
+            return byData == null ? "" : string.Join(" ", byData.Select(by => by.ToString("X2")));
+        }
+
+        /// <summary>
+        /// 字符串转int，转换失败返回0
+        /// </summary>
+        public static int ToInt(this string str) => strToInt(str);
 
         /// <summary>
         /// 16进制字符串转成short数

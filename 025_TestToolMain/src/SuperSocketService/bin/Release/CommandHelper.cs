@@ -188,10 +188,10 @@ namespace CommandHelper
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public int CalcSum(byte[] data)
+        public byte CalcSum(byte[] data)
         {
-            return 0xff & data.Select(x => (int)x)
-           .Sum() % 256;
+            return (byte)(0xff & data.Select(x => (int)x)
+           .Sum() % 256);
         }
         private byte PRODUCT_CODE = 0xFF;
         /// <summary>
