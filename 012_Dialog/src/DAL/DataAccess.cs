@@ -12,6 +12,15 @@ namespace SP_DP100.DAL
         public DataAccess()
         {
         }
+
+        /// <summary>
+        /// 创建从机配置表（不存在时）
+        /// </summary>
+        public void CreateSlaveTable()
+        {
+            sqLiteHelper.CreateTable("Sys_Slave", new[] { "SlaveID", "SlaveAddress", "SlaveBeginAddress", "SlaveRegisterNum" },
+                new[] { "INTEGER PRIMARY KEY AUTOINCREMENT", "INTEGER", "INTEGER", "INTEGER" })?.Close();
+        }
     
        public SQLiteDataReader GetSlaveParam()
         {

@@ -85,7 +85,7 @@ namespace SP_DP100.Dialog
                     {
                         string SlaveID = Getdr["SlaveID"].ToString();
                         string str = string.Format("UPDATE Sys_Slave SET SlaveAddress='{0}',SlaveBeginAddress='{1}',SlaveRegisterNum='{2}' WHERE SlaveID={3}",
-                            SP_DP100.Helpers.TypeConvert.ToInt(txtSlaveAddress.Text), SP_DP100.Helpers.TypeConvert.ToInt(txtSlaveBeginAddress.Text), SP_DP100.Helpers.TypeConvert.ToInt(txtSlaveRegisterNum.Text), Getdr["SlaveID"].ToString());
+                            TestToolMain.PclCore.TypeConvert.ToInt(txtSlaveAddress.Text), TestToolMain.PclCore.TypeConvert.ToInt(txtSlaveBeginAddress.Text), TestToolMain.PclCore.TypeConvert.ToInt(txtSlaveRegisterNum.Text), Getdr["SlaveID"].ToString());
 
                         if (page.sqLiteHelper.UpdateValues2(str))
                         {
@@ -99,7 +99,7 @@ namespace SP_DP100.Dialog
                     else
                     {
                         string str = string.Format("INSERT INTO Sys_Slave ( SlaveAddress,SlaveBeginAddress,SlaveRegisterNum ) VALUES({0},{1},{2}) ",
-                            SP_DP100.Helpers.TypeConvert.ToInt(txtSlaveAddress.Text),SP_DP100.Helpers.TypeConvert.ToInt(txtSlaveBeginAddress.Text),SP_DP100.Helpers.TypeConvert.ToInt(txtSlaveRegisterNum.Text));
+                            TestToolMain.PclCore.TypeConvert.ToInt(txtSlaveAddress.Text),TestToolMain.PclCore.TypeConvert.ToInt(txtSlaveBeginAddress.Text),TestToolMain.PclCore.TypeConvert.ToInt(txtSlaveRegisterNum.Text));
 
                         if (page.sqLiteHelper.InsertValues(str))
                         {

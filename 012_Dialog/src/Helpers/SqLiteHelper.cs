@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
+using Logs = SP_BP375YRWRP.Log;
 
 namespace SP_DP100.Helpers
 {
