@@ -125,7 +125,8 @@ namespace CommandHelper
             {
                 return 99992;
             }
-            if (data[5] != 0x84 || data[6] != 0x0A)
+            var crc16 = Crc16(data.Take(5).ToArray());
+            if (data[5] != crc16[1] || data[6] != crc16[0])
             {
                 return 99993;
             }

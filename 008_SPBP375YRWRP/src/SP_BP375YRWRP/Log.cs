@@ -12,13 +12,13 @@ namespace SP_BP375YRWRP
         /// 记录日志文件
         /// </summary>
         /// <param name="logText"></param>
-        public static void AppLog(string logText)
+        public static void AppLog(string logText, string prefix = "DATA_")
         {
             lock (islock)
             {
 
                 if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "\\" + dir + "\\DATA_" + System.DateTime.Now.Year.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Hour.ToString() + ".log", true);
+                System.IO.StreamWriter sw = new System.IO.StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "\\" + dir + "\\" + prefix + System.DateTime.Now.Year.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Hour.ToString() + ".log", true);
                 sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:ffff") + " " + logText);
                 sw.Close();
                 sw.Dispose();

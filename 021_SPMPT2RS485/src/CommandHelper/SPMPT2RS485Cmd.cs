@@ -39,6 +39,10 @@ namespace CommandHelper
         /// 读取AD数值
         /// </summary>
         public const int ACTION_READ_AD_VALUE = 0x49;
+        /// <summary>
+        /// 写AD校准
+        /// </summary>
+        public const int ACTION_WRITE_AD_CORRECT = 0x69;
         #endregion
 
         /// <summary>

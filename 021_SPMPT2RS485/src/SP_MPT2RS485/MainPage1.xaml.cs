@@ -77,6 +77,9 @@ namespace SP_MPT2RS485
                     case SPMPT2RS485Cmd.ACTION_READ_AD_VALUE:
                         HandleReadADValueResponse(bytes, number);
                         break;
+                    case SPMPT2RS485Cmd.ACTION_WRITE_AD_CORRECT:
+                        TestToolMain.App.AddSystemLog(TestToolMain.LogEntity.LogLevelEnum.INFO, "AD校准成功");
+                        break;
                 }
             }
             else
@@ -230,7 +233,7 @@ namespace SP_MPT2RS485
         {
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                for (uint i = 1; i < 6; i++)
+                for (uint i = 1; i <= 6; i++)
                 {
                     var data = cmd.GetReadADValueCmd(TestToolMain.App.DeviceLocalAddress, 1, i);
                     SendData(data);

@@ -134,7 +134,7 @@ namespace CommandHelper
         public bool HandleWriteSlaveAddressResponse(byte[] data)
         {
             bool res = false;
-            if (CheckReceiceData(data, (byte)0x61)["DataCorrect"] == "true")
+            if (CheckReceiceData(data, ACTION_WRITE_SLAVE_ADDRESS)["DataCorrect"] == "true")
             {
                 if (data[10] == 0)
                     res = true;
