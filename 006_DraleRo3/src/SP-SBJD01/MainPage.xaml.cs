@@ -83,7 +83,7 @@ namespace SP_SBJD01
                             {
                                 var t = cmd.HandleReadDeviceParamResponse(bytes, "k", "k1");
                                 UpperLimitTB.Text = t["k"].ToString();
-                                LowerLimitTB.Text = "0";
+                                LowerLimitTB.Text = t["k1"].ToString();
                                 App.AddSystemLog(LogEntity.LogLevelEnum.INFO, $"读设备配置参数成功！");
                             }));
                         }

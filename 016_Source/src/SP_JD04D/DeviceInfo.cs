@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using TestTools;
 using System.Xml.Serialization;
 
 namespace SP_JD04D

@@ -113,7 +113,7 @@ namespace SP_JD04D {
                         break;
                     case 0x70:
                         if (mainCmd == 0x01) {
-                            if (count > 12) {
+                            if (count >= 12) {
                                 if (bytes[10] == 0x00)
                                     App.AddSystemLog(LogEntity.LogLevelEnum.Info, "保存参数数据成功！");
                             }
@@ -512,7 +512,7 @@ namespace SP_JD04D {
         private void WriteRAlarmBtns_Click(object sender, RoutedEventArgs e) {
             if (deviceInfo.Frequency >= 410 && deviceInfo.Frequency <= 525) {
                 SendData(cmd.WriteLoRaCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,
-                    ((uint)(deviceInfo.Frequency - 410) * 2)));
+                    ((uint)((deviceInfo.Frequency - 410) * 2))));
             }
             else {
                 MessageBox.Show("请输入频率410-525MHz");

@@ -546,7 +546,7 @@ namespace CommandHelper
         /// <returns></returns>
         public byte[] GetReadRF433ParamCmd(uint TargetAddress, uint LocalAddress)
         {
-            string cmd = "3A             0A 50 00 01 03    ";
+            string cmd = "3A             0A 50 00 01 02    ";
             List<byte> buf = HexStringToByte(cmd).ToList();
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));

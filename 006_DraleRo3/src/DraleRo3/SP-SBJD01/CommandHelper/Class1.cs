@@ -681,7 +681,7 @@ namespace CommandHelper
             }
             else
             {
-                bytes = ULongToByte((uint)value, 2);
+                bytes = ULongToByte(Convert.ToUInt32(value), 2);
             }
 
             var package = "3A" +

@@ -328,6 +328,13 @@ namespace DeviceModels
                                 }
                             });
                         }
+                        else if (oMC == 0x05)//写补偿值
+                        {
+                            Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                App.AddSystemLog(LogEntity.LogLevelEnum.Info, "写补偿值成功！");
+                            });
+                        }
                         break;
                 }
             }
@@ -349,17 +356,17 @@ namespace DeviceModels
         /// <param name="e"></param>
         private void ReadStatusBtn_Click(object sender, RoutedEventArgs e)
         {
-            App.SerialPortHelper?.SendData(cmd.GetReadDeviceStatusCmd(App.DeviceLocalAddress));
-            App.TcpHelper?.SendDataSync(cmd.GetReadDeviceStatusCmd(App.DeviceLocalAddress));
-            App.TcpServerSendData(cmd.GetReadDeviceStatusCmd(App.DeviceLocalAddress));
+            App.SerialPortHelper?.SendData(cmd.GetReadDeviceStatusCmd(App.DeviceLocalAddress, 1));
+            App.TcpHelper?.SendDataSync(cmd.GetReadDeviceStatusCmd(App.DeviceLocalAddress, 1));
+            App.TcpServerSendData(cmd.GetReadDeviceStatusCmd(App.DeviceLocalAddress, 1));
         }
 
         //读设备配置参数
         private void ReadParamBtn_Click(object sender, RoutedEventArgs e)
         {
-            App.SerialPortHelper?.SendData(cmd.GetReadDeviceParamCmd(App.DeviceLocalAddress));
-            App.TcpHelper?.SendDataSync(cmd.GetReadDeviceParamCmd(App.DeviceLocalAddress));
-            App.TcpServerSendData(cmd.GetReadDeviceParamCmd(App.DeviceLocalAddress));
+            App.SerialPortHelper?.SendData(cmd.GetReadDeviceParamCmd(App.DeviceLocalAddress, 1));
+            App.TcpHelper?.SendDataSync(cmd.GetReadDeviceParamCmd(App.DeviceLocalAddress, 1));
+            App.TcpServerSendData(cmd.GetReadDeviceParamCmd(App.DeviceLocalAddress, 1));
         }
         //写设备配置参数
         private void WriteParamBtn_Click(object sender, RoutedEventArgs e)
@@ -527,7 +534,8 @@ namespace DeviceModels
         /// <param name="e"></param>
         private void Button_Click_15(object sender, RoutedEventArgs e)
         {
-            var isNumric = Util.tryParse(this.xdLora, "信道请输入数字", out double value1);
+            double value1 = 0;
+            var isNumric = Util.tryParse(this.xdLora, "信道请输入数字", ref value1);
             if(value1 % 0.5 != 0)
             {
                 MessageBox.Show("信道只能是整数或者.5");
@@ -591,9 +599,9 @@ namespace DeviceModels
             
             if (isNumric )
             {
-                value1 = Math.Abs(value1 * 100);
+                value1 = value1 * 100;
                 Int64 iHex = Convert.ToInt64(value1);
-                string hexStr = Int64ToHexString(iHex);
+                string hexStr = iHex < 0 ? Int64ToHexString(iHex) : iHex.ToString("X4");
                 byte[] oSendData = this.cmd.GetWriteOffsetParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, hexStr);
                 App.SerialPortHelper?.SendData(oSendData);
                 App.TcpHelper?.SendDataSync(oSendData);

@@ -92,6 +92,17 @@ namespace SP_SBJD02C
                                 }
                                 break;
                             }
+                        case 97:
+                            {
+                                if (cmdCode == 0)
+                                {
+                                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                                    {
+                                        App.AddSystemLog(LogEntity.LogLevelEnum.Information, "写地址成功！");
+                                    }));
+                                }
+                                break;
+                            }
                         case 67:
                             {
                                 if (cmdCode == 3 && bytes[5] == 10)
@@ -291,8 +302,8 @@ namespace SP_SBJD02C
                                     {
                                         List<string> keys = new List<string>() { "k1", "k2" };
                                         Dictionary<string, string> res = this.cmd.HandleReadVersionResponse(bytes, keys);
-                                        HardwareVersion.Text = res["k1"].ToString();
-                                        SoftwareVersion.Text = res["k2"].ToString();
+                                        SoftwareVersion.Text = res["k1"].ToString();
+                                        HardwareVersion.Text = res["k2"].ToString();
                                         App.AddSystemLog(LogEntity.LogLevelEnum.Information, "读版本号成功！");
                                     }));
                                 }
@@ -484,33 +495,33 @@ namespace SP_SBJD02C
             float RESAlarmUpper1 = 0;
             isInt = float.TryParse(this.RESAlarmUpper1.Text, out RESAlarmUpper1);
             float RESAlarmLow1 = 0;
-            isInt = float.TryParse(this.RESAlarmLow1.Text, out RESAlarmLow1);
+            isInt &= float.TryParse(this.RESAlarmLow1.Text, out RESAlarmLow1);
             float Offset1 = 0;
-            isInt = float.TryParse(this.Offset1.Text, out Offset1);
+            isInt &= float.TryParse(this.Offset1.Text, out Offset1);
             float ACLeakageAlarm1 = 0;
-            isInt = float.TryParse(this.ACLeakageAlarm1.Text, out ACLeakageAlarm1);
+            isInt &= float.TryParse(this.ACLeakageAlarm1.Text, out ACLeakageAlarm1);
             float DCLeakageAlarm1 = 0;
-            isInt = float.TryParse(this.DCLeakageAlarm1.Text, out DCLeakageAlarm1);
+            isInt &= float.TryParse(this.DCLeakageAlarm1.Text, out DCLeakageAlarm1);
             float RESAlarmUpper2 = 0;
-            isInt = float.TryParse(this.RESAlarmUpper2.Text, out RESAlarmUpper2);
+            isInt &= float.TryParse(this.RESAlarmUpper2.Text, out RESAlarmUpper2);
             float RESAlarmLow2 = 0;
-            isInt = float.TryParse(this.RESAlarmLow2.Text, out RESAlarmLow2);
+            isInt &= float.TryParse(this.RESAlarmLow2.Text, out RESAlarmLow2);
             float Offset2 = 0;
-            isInt = float.TryParse(this.Offset2.Text, out Offset2);
+            isInt &= float.TryParse(this.Offset2.Text, out Offset2);
             float ACLeakageAlarm2 = 0;
-            isInt = float.TryParse(this.ACLeakageAlarm2.Text, out ACLeakageAlarm2);
+            isInt &= float.TryParse(this.ACLeakageAlarm2.Text, out ACLeakageAlarm2);
             float DCLeakageAlarm2 = 0;
-            isInt = float.TryParse(this.DCLeakageAlarm2.Text, out DCLeakageAlarm2);
+            isInt &= float.TryParse(this.DCLeakageAlarm2.Text, out DCLeakageAlarm2);
             float RESAlarmUpper3 = 0;
-            isInt = float.TryParse(this.RESAlarmUpper3.Text, out RESAlarmUpper3);
+            isInt &= float.TryParse(this.RESAlarmUpper3.Text, out RESAlarmUpper3);
             float RESAlarmLow3 = 0;
-            isInt = float.TryParse(this.RESAlarmLow3.Text, out RESAlarmLow3);
+            isInt &= float.TryParse(this.RESAlarmLow3.Text, out RESAlarmLow3);
             float Offset3 = 0;
-            isInt = float.TryParse(this.Offset3.Text, out Offset3);
+            isInt &= float.TryParse(this.Offset3.Text, out Offset3);
             float ACLeakageAlarm3 = 0;
-            isInt = float.TryParse(this.ACLeakageAlarm3.Text, out ACLeakageAlarm3);
+            isInt &= float.TryParse(this.ACLeakageAlarm3.Text, out ACLeakageAlarm3);
             float DCLeakageAlarm3 = 0;
-            isInt = float.TryParse(this.DCLeakageAlarm3.Text, out DCLeakageAlarm3);
+            isInt &= float.TryParse(this.DCLeakageAlarm3.Text, out DCLeakageAlarm3);
             if (!isInt)
             {
                 System.Windows.MessageBox.Show("请输入数字");
@@ -802,13 +813,14 @@ namespace SP_SBJD02C
 
         private void Write_Device_Address(object sender, System.Windows.RoutedEventArgs e)
         {
-            if (LoraMbps.SelectedIndex == -1)
+            uint TargetAddress = 0, LocalAddress = 0;
+            if (!uint.TryParse(this.txtDeviceTargetAddress.Text, out TargetAddress) || !uint.TryParse(this.txtDeviceLocalAddress.Text, out LocalAddress))
             {
-                System.Windows.MessageBox.Show("请选择Lora传输频率");
+                System.Windows.MessageBox.Show("地址必须为数字");
             }
             else
             {
-                byte[] sendBytes = this.cmd.GetWriteDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress);
+                byte[] sendBytes = this.cmd.GetWriteDeviceAddressCmd(TargetAddress, LocalAddress);
                 App.SerialPortHelper?.SendData(sendBytes);
                 App.TcpHelper?.SendDataSync(sendBytes);
                 App.TcpServerSendData(sendBytes);
