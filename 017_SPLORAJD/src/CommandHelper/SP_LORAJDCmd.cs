@@ -5,7 +5,7 @@ namespace CommandHelper
 {
     public class SP_LORAJDCmd : BaseCmd
     {
-        public readonly byte PRODUCT_CODE = 0x05;
+        public readonly byte PRODUCT_CODE = 0x09;
         public readonly byte ORDER_CODE = 0x01;
 
 

@@ -8,6 +8,7 @@ using TestToolMain;
 using CommandHelper;
 using System.Collections.ObjectModel;
 using System.Net;
+using SP_ANWG_LORA100A;
 
 namespace DALRETIX
 {

@@ -43,7 +43,7 @@ namespace DALRETIXSN
         public override byte GetProductCode()
         {
 
-            return cmd.PRODUCT_CODE;
+            return (byte)cmd.PRODUCT_CODE;
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace DALRETIXSN
             var info = cmd.CheckReceiceData(bytes);
             if (info["DataCorrect"] == "true")  //接收数据正确
             {
-                byte data1 = bytes[6];
-                byte data5 = bytes[10];
+                byte data1 = bytes[2];
+                byte data5 = bytes[3];
                 switch (data1)
                 {
                     case 0x42: //读取信道响应
@@ -179,8 +179,8 @@ namespace DALRETIXSN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -227,8 +227,8 @@ namespace DALRETIXSN
                 }
                 uint value = uint.Parse(txtRoute.Text);
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
+                App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -252,8 +252,8 @@ namespace DALRETIXSN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.GetRateParamCmd(App.DeviceLocalAddress));
 
             }
             catch (Exception)
@@ -291,8 +291,8 @@ namespace DALRETIXSN
                 }
                 uint value = uint.Parse(txtRate.SelectedIndex.ToString());
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
+                App.SerialPortHelper?.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpHelper?.SendDataSync(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -315,8 +315,8 @@ namespace DALRETIXSN
                 }
                 
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetVersionParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -350,8 +350,8 @@ namespace DALRETIXSN
                     return;
                 }
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -389,8 +389,8 @@ namespace DALRETIXSN
 
                 uint value = uint.Parse(txtslaveaddress.Text);
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteSlaveAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteSlaveAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
+                App.SerialPortHelper?.SendData(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpHelper?.SendDataSync(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -412,8 +412,8 @@ namespace DALRETIXSN
                     return;
                 }
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetSerialParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -468,8 +468,8 @@ namespace DALRETIXSN
                 value.Add(uint.Parse(txtbit.SelectedIndex.ToString()));
                 value.Add(uint.Parse(txtodd.SelectedIndex.ToString()));
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteSerialCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteSerialCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
+                App.SerialPortHelper?.SendData(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
+                App.TcpHelper?.SendDataSync(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
             }
             catch (Exception)
 
@@ -489,8 +489,8 @@ namespace DALRETIXSN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.ResetParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.ResetParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.ResetParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.ResetParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -513,8 +513,8 @@ namespace DALRETIXSN
                     return;
                 }
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetModuleParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SerialPortHelper?.SendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
+                App.TcpHelper?.SendDataSync(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -590,8 +590,8 @@ namespace DALRETIXSN
                 value.Add(uint.Parse(txtcontrol3.SelectedIndex.ToString()));
                 value.Add(uint.Parse(txtcontrol4.SelectedIndex.ToString()));
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, value));
+                App.SerialPortHelper?.SendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpHelper?.SendDataSync(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {

@@ -9,7 +9,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using TestToolMain;
-using TestToolMain.LogEntity;
+using static TestToolMain.LogEntity;
+using SP_BP375YRWRP;
 
 namespace SP_ANWG_LORA100A
 {
@@ -204,11 +205,11 @@ namespace SP_ANWG_LORA100A
             switch (data)
             {
                 case 0:
-                    el.Fill = Brushes.Green;
+                    el.Fill = Brushes.Red;
                     App.AddSystemLog(LogLevelEnum.Success, "读状态指令成功");
                     break;
                 case 1:
-                    el.Fill = Brushes.Red;
+                    el.Fill = Brushes.Green;
                     App.AddSystemLog(LogLevelEnum.Success, "读状态指令成功");
                     break;
                 case 2:
@@ -216,11 +217,11 @@ namespace SP_ANWG_LORA100A
                     App.AddSystemLog(LogLevelEnum.Success, "读状态指令成功");
                     break;
                 case 3:
-                    el.Fill = Brushes.Blue;
+                    el.Fill = Brushes.White;
                     App.AddSystemLog(LogLevelEnum.Success, "读状态指令成功");
                     break;
                 case 4:
-                    el.Fill = Brushes.White;
+                    el.Fill = Brushes.Blue;
                     App.AddSystemLog(LogLevelEnum.Success, "读状态指令成功");
                     break;
                 case 0xFF:

@@ -5,7 +5,7 @@ using System.Windows;
 
 namespace CommandHelper
 {
-    public class SPMCWZSPALORACmd : BaseCmd
+    public class DALRETIXSNCmd : BaseCmd
     {
         public const int ACTION_READ_ADDRESS = 0x41;
         public const int ACTION_WRITE_ADDRESS = 0x61;
@@ -23,6 +23,8 @@ namespace CommandHelper
         public const int ACTION_WRITE_RESET_PARAM = 0x4A;
         public const int ACTION_READ_PEOPLE_STATE_PARAM = 0x4F;
         public const int ACTION_WRITE_PEOPLE_STATE_PARAM = 0x6F;
+        public const int ACTION_READ_MODULE_PARAM = 0x4B;
+        public const int ACTION_WRITE_CONTROL_PARAM = 0x4C;
 
         #region 读取地址
         /// <summary>
@@ -198,6 +200,7 @@ namespace CommandHelper
         }
 
         public int PRODUCT_CODE = 0x01; 
+        public readonly byte ORDER_CODE = 0x00;
 
         #region 路由
         /// <summary>
@@ -348,7 +351,7 @@ namespace CommandHelper
             if (CheckReceiceData(data, ACTION_READ_VERSION_PARAM)["DataCorrect"] == "true")
             {
                 List<int> strNum = new List<int>();
-                byte[] dataArray = data.Skip(3).Take(1).ToArray();
+                byte[] dataArray = data.Skip(3).Take(4).ToArray();
 
                 for (int i = 0; i < dataArray.Count(); i++)
                 {
@@ -393,8 +396,9 @@ namespace CommandHelper
             {
                 List<string> strAddress = new List<string>();
 
-                byte[] dataArray = data.Skip(3).Take(1).ToArray();
+                byte[] dataArray = data.Skip(3).Take(2).ToArray();
                 strAddress.Add(BytesToUInt(0x00, 0x00, 0x00, dataArray[0]).ToString());
+                strAddress.Add(BytesToUInt(0x00, 0x00, 0x00, dataArray[1]).ToString());
 
                 return strAddress;
             }
@@ -454,7 +458,7 @@ namespace CommandHelper
             {
                 List<int> strSerialNum = new List<int>();
 
-                byte[] dataArray = data.Skip(3).Take(1).ToArray();
+                byte[] dataArray = data.Skip(3).Take(3).ToArray();
 
                 for (int i = 0; i < dataArray.Length; i++)
                 {
@@ -567,6 +571,74 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_PEOPLE_STATE_PARAM, 1));
             sendBytes.InsertRange(3, ULongToByte(state, 1));
+
+            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+
+            return sendBytes.ToArray();
+        }
+        #endregion
+
+        #region 开关量参数
+        /// <summary>
+        /// 读取指定透传模块的开关量参数
+        /// 获取：3A 2A 4B [数据] [和]
+        /// </summary>
+        /// <param name="LocalAddress"></param>
+        public byte[] GetModuleParamCmd(uint LocalAddress)
+        {
+            string hexString = "3A       01 ";
+
+            List<byte> sendBytes = HexStringToByte(hexString).ToList();
+
+            sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
+            sendBytes.InsertRange(2, ULongToByte(ACTION_READ_MODULE_PARAM, 1));
+
+            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+
+            return sendBytes.ToArray();
+        }
+
+        /// <summary>
+        /// 解析读开关量参数返回码
+        /// 从机返回：2A 地址 4B {输入设备类型 输入电平 输入1-4 输出设备类型 输出电平 输出1-4} {和}
+        /// </summary>
+        /// <param name="data"></param>
+        /// <returns></returns>
+        public List<int> HandleReadModuleParamCmdResponse(byte[] data)
+        {
+            if (CheckReceiceData(data, ACTION_READ_MODULE_PARAM)["DataCorrect"] == "true")
+            {
+                List<int> strModuleNum = new List<int>();
+
+                byte[] dataArray = data.Skip(3).Take(12).ToArray();
+
+                for (int i = 0; i < dataArray.Length; i++)
+                {
+                    strModuleNum.Add((int)BytesToUInt(0x00, 0x00, 0x00, dataArray[i]));
+                }
+
+                return strModuleNum;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 设置指定透传模块的开关量参数（开关1-4）
+        /// 获取：3A 2A 4C [数据] [和]
+        /// </summary>
+        /// <param name="LocalAddress"></param>
+        public byte[] HandWriteControlCmdResponse(uint LocalAddress, List<uint> control)
+        {
+            string hexString = "3A          "; //地址暂定3字节
+
+            List<byte> sendBytes = HexStringToByte(hexString).ToList();
+
+            sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
+            sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_CONTROL_PARAM, 1));
+            foreach (uint item in control)
+            {
+                sendBytes.AddRange(ULongToByte(item, 1));
+            }
 
             sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
 
