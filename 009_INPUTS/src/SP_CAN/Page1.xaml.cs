@@ -249,6 +249,9 @@ namespace SP_CAN
                     case 0x70://写CAN状态
                         TestToolMain.App.AddSystemLog(LogEntity.LogLevelEnum.Info, "写CAN状态成功");
                         break;
+                    case 0x52://重启设备
+                        TestToolMain.App.AddSystemLog(LogEntity.LogLevelEnum.Info, "重启设备成功");
+                        break;
                     case 0x56://查询版本号
                         if (bytes.Length == 13)
                         {

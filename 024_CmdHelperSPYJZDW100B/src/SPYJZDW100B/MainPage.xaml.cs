@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using SOLLEVEX;
 
 namespace SPYJZDW100B
 {
@@ -35,7 +36,6 @@ namespace SPYJZDW100B
         public MainPage()
         {
             InitializeComponent();
-            this.DataContext = mo;
             for (int i = 0; i < mo.CountArray.Count(); i++)
             {
                 CountModel countModel = new CountModel();
@@ -77,6 +77,7 @@ namespace SPYJZDW100B
                 adModel.values = 0;
                 mo.ADArray[i] = adModel;
             }
+            this.DataContext = mo;
 
 
             ADPatternList.Add(new ADPatternModel() { PatternValues=0, PatternName="单端" });
@@ -187,6 +188,7 @@ namespace SPYJZDW100B
                 switch (bytes[6])
                 {
                     case 0x44:
+                        HandleReadCard(bytes);
                         break;
                     case 0x51://读计数值或计数参数
                         HandleReadCountParam(bytes);
@@ -259,12 +261,12 @@ namespace SPYJZDW100B
 
         #region BasePage的三个方法
 
-        public byte GetProductCode()
+        public override byte GetProductCode()
         {
             return cmd.PRODUCT_CODE;
         }
 
-        public void OnPageHide()
+        public override void OnPageHide()
         {
             IsReadInputState = false;
             IsReadOutputState = false;
@@ -274,7 +276,7 @@ namespace SPYJZDW100B
             IsReadADValues = false;
         }
 
-        public void OnPageShow()
+        public override void OnPageShow()
         {
 
         }
@@ -731,7 +733,7 @@ namespace SPYJZDW100B
             }));
             for (int j = 0; j < 3; j++)
             {
-                for (int i = 1; i <= mo.OutputStateArray.Count(); i++)
+                for (int i = 1; i < mo.OutputStateArray.Count(); i++)
                 {
                     for (int k = 0; k < 2; k++)
                     {
@@ -1212,7 +1214,7 @@ namespace SPYJZDW100B
             byte[] data3 = cmd.GetWriteOutputParamCmd(TestToolMain.App.DeviceLocalAddress, 1, 19, SaveValues, TwinkONValues, TwinkOFFValues);
             SendData(data3);
 
-            uint ADPatternValues = cmd.strTouints(cbADPattern.SelectedValue.ToString());
+            uint ADPatternValues = Dispatcher.Invoke(() => cmd.strTouints(cbADPattern.SelectedValue.ToString()));
             byte[] data4 = cmd.GetWriteADCmd(TestToolMain.App.DeviceLocalAddress, TestToolMain.App.DeviceTargetAddress, 35, ADPatternValues);
             SendData(data4);
         }

@@ -58,7 +58,7 @@ namespace CommandHelper
         public Dictionary<string, string> HandleReadFxCountResponse(byte[] data, string jinCountKey,string chuCountKey)
         {
             var rs = new Dictionary<string, string>();
-            if (CheckReceiceData(data, 0x51)["DataCorrect"] == "true")
+            if (CheckReceiceData(data, ACTION_READ_FxCount)["DataCorrect"] == "true")
             {
                 string jincount = "";
                 string chucount = "";

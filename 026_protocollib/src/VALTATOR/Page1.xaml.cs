@@ -1,5 +1,5 @@
 using CommandHelper;
-using Microsoft.Runtime.CompilerServices;
+using SP_CAN;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,7 +42,6 @@ namespace SOLLEVEX
         public Page1()
         {
             InitializeComponent();
-            this.DataContext = mo;
             List<WuxianXin> lorawanAuthMethod = new List<WuxianXin>();
             lorawanAuthMethod.Add(new WuxianXin { xh = 0, xhName = "透传模式" });
             lorawanAuthMethod.Add(new WuxianXin { xh = 1, xhName = "指令模式" });
@@ -143,6 +142,7 @@ namespace SOLLEVEX
                 pm.State = false;
                 mo.PortArray[i] = pm;
             }
+            this.DataContext = mo;
 
             //挂载设备
             EqupmentFlagList.Add(new EqupmentFlagClass { values = 3, name = "工业网关" });
@@ -172,11 +172,15 @@ namespace SOLLEVEX
             cbCommInterface2Data.Add(new WuxianXin { xh = 1, xhName = "RF433" });
             cbCommInterface2.ItemsSource = cbCommInterface2Data;
             cbCommInterface2.SelectedValue = 0;
+            cbCommInterface.ItemsSource = cbCommInterface2Data;
+            cbCommInterface.SelectedValue = 0;
             List<WuxianXin> cbCommMothed2Data = new List<WuxianXin>();
             cbCommMothed2Data.Add(new WuxianXin { xh = 0, xhName = "主动轮询" });
             cbCommMothed2Data.Add(new WuxianXin { xh = 1, xhName = "被动接收" });
             cbCommMothed2.ItemsSource = cbCommMothed2Data;
             cbCommMothed2.SelectedValue = 0;
+            cbCommMothed.ItemsSource = cbCommMothed2Data;
+            cbCommMothed.SelectedValue = 0;
             List<WuxianXin> cbBaudRateData = new List<WuxianXin>();
             cbBaudRateData.Add(new WuxianXin { xh = 0, xhName = "1200" });
             cbBaudRateData.Add(new WuxianXin { xh = 1, xhName = "2400" });
@@ -326,7 +330,7 @@ namespace SOLLEVEX
                                 LoraWriteOutputStateInformation(redata);
                             }
                         }
-                        else if (redata[5] == 0x03)
+                        else if (redata[5] == 0x03 && redata[9] == 0x0A)
                         {
                             App.AddSystemLog(TestToolMain.LogEntity.LogLevelEnum.DEBUG, "读上传传输协议成功");
                             uploadTcp.SelectedIndex = redata[10];
@@ -364,7 +368,7 @@ namespace SOLLEVEX
                                 else App.AddSystemLog(TestToolMain.LogEntity.LogLevelEnum.DEBUG, $"恢复出厂设置失败,错误码{redata[10]}!");
                             }
                         }
-                        else if (redata[5] == 0x03)
+                        else if (redata[5] == 0x03 && redata[9] == 0x0A)
                         {
                             App.AddSystemLog(TestToolMain.LogEntity.LogLevelEnum.DEBUG, "写上传传输协议成功");
                         }
@@ -1660,7 +1664,7 @@ namespace SOLLEVEX
             {
                 if (rtnDic[StateKey])
                 {
-                    if (mo.PortArray.Count() <= data[9]) return;
+                    if (mo.PortArray.Count() < data[9]) return;
                     mo.PortArray[data[9]-1].State = true;
                     TestXh = data[9]-1;
                     new Thread(ReadTestThread) { IsBackground = true }.Start();

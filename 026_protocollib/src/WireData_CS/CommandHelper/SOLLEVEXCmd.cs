@@ -1012,7 +1012,7 @@ namespace CommandHelper
         public byte[] GetWriteSensorAddress(uint LocalAddress, uint TargetAddress, Dictionary<string, DistChild> dict)
         {
             SensorParameter sensorKeys = new SensorParameter();
-            string strdata = "3A" + "".PadRight(13, ' ') + "03" + "00" + "01" + "09";
+            string strdata = "3A" + "".PadRight(13, ' ') + "03" + "00" + "4C" + "09";
             List<byte> list = HexStringToByte(strdata).ToList();
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));

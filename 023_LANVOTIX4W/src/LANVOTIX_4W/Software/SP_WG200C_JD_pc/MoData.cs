@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using SOLLEVEX;
 
 namespace SP_WG200C_JD
 {

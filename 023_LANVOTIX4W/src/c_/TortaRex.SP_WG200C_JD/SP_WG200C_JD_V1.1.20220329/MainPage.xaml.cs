@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using CommandHelper;
+using SOLLEVEX;
 using TestToolMain;
 using static TestToolMain.LogEntity;
 
@@ -553,7 +554,7 @@ namespace SP_WG200C_JD
 
         private void btnReadEsdDevice_Click(object sender, RoutedEventArgs e)
         {
-            var validEsdDevice = ValidateEsdDevice();
+            var validEsdDevice = CommValidate();
             if (!validEsdDevice)
                 return;
             byte[] redata = cmd.GetReadEsdDeviceParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress);

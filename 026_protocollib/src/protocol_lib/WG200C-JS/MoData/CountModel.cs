@@ -19,6 +19,34 @@ namespace SOLLEVEX
             }
         }
 
+        private uint _jinValues { get; set; }
+        public uint jinValues
+        {
+            set
+            {
+                this._jinValues = value;
+                this.OnPropertyChanged("jinValues");
+            }
+            get
+            {
+                return _jinValues;
+            }
+        }
+
+        private uint _chuValues { get; set; }
+        public uint chuValues
+        {
+            set
+            {
+                this._chuValues = value;
+                this.OnPropertyChanged("chuValues");
+            }
+            get
+            {
+                return _chuValues;
+            }
+        }
+
         private uint _ParamStepValues { get; set; }
         public uint ParamStepValues
         {

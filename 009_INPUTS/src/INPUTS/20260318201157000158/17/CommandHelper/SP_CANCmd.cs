@@ -7,7 +7,7 @@ namespace CommandHelper
 {
     public class SP_CANCmd : BaseCmd
     {
-        public readonly byte PRODUCT_CODE = 0x03;
+        public readonly byte PRODUCT_CODE = 0x14;
 
         public const int ACTION_READ_CARD = 0x44;   // 读卡
         public const int READ_CAN_STATE = 0x50;                 //读CAN节点状态
