@@ -50,6 +50,41 @@ namespace CommandHelper
 
         public const int ACTION_READ_READ_LoRa_Rssi = 0x76;                                 // 读LoRa通信强度
 
+        /// <summary>
+        /// 页面按应答功能码分发所用的功能码，各项取本类的 ACTION_* 常量
+        /// </summary>
+        public enum ExeFunCode
+        {
+            RESET = ACTION_WRITE_DEVICE_RESET,                                              // 复位
+            COUNT = ACTION_RESPONSE_DEVICE_LINK,                                            // 联机应答
+            INFO = ACTION_READ_DEVICE_INFO,                                                 // 设备信息
+            ST = ACTION_WRITE_DEVICE_STATE,                                                 // 读状态
+            DEVICECONTENT = ACTION_WRITE_DEVICE_CONTENT,                                    // 读设备内容
+            MODE = ACTION_READ_LEARING_MODEL,                                               // 读学习模式
+            SETMODE = ACTION_READ_WRITE_MODEL,                                              // 写学习模式
+            START_MODEL = ACTION_READ_Start_MODEL,                                          // 启动学习
+            READRANGETEXT = ACTION_READ_Range_TEXT,                                         // 读测距信息
+            SETRANGETEXT = ACTION_READ_WRITERange_TEXT,                                     // 写测距信息
+            DETECTIONRANGE = ACTION_READ_Detection_Range,                                   // 读检测距离参考值
+            SETRANGRE = ACTION_READ_WRITE_Detection_Range,                                  // 写检测距离参考值
+            CURRENTDETECTIONRANGE = ACTION_READ_Current_Detection_Range,                    // 实时距离检测值
+            DEVICEBAUDRATE = ACTION_READ_Device_BaudRate,                                   // 读串口设置
+            SETDEVICECOMM = ACTION_READ_WRITE_Device_BaudRate,                              // 写串口设置
+            SETCOMMUNICATION = ACTION_READ_WRITE_Communication,                             // 写无线信道
+            READCOMMUNICATION = ACTION_READ_WirelessCommuniation,                           // 读无线信道
+            WIRELESSCOMMUNIATIONRATE = ACTION_READ_WirelssCommuniationRate,                 // 读无线速率
+            SETWIRELESSRATE = ACTION_READ_WRITE_WriteWirelessRate,                          // 写无线速率
+            VERSION = ACTION_READ_Version,                                                  // 固件版本
+            READADDRESS = ACTION_READ_ReadAddress,                                          // 读地址高位
+            SETADDRESS = ACTION_READ_WRITE_WriteAddress,                                    // 写地址高位
+            FACTORYDATARESET = ACTION_READ_FactoryDataReset,                                // 恢复出厂设置
+            RESTARTIME = ACTION_READ_READ_RestartTime,                                      // 读定时重启
+            SETRESTARTIME = ACTION_READ_WRITE_RestartTime,                                  // 写定时重启
+            SENSITIVITY = ACTION_READ_READ_Sensitivitye,                                    // 读灵敏度
+            SETSENSITIVITY = ACTION_READ_WRITE_Sensitivitye,                                // 写灵敏度
+            LORARSSI = ACTION_READ_READ_LoRa_Rssi,                                          // LoRa RSSI
+        }
+
         public Dictionary<string, string> CheckReceiceData(byte[] data, byte? expectFuntionCode = null)
         {
             return this.CheckReceiceData(data, expectFuntionCode, PRODUCT_CODE);

@@ -854,7 +854,7 @@ namespace SP_GWJ100A {
                 rbSwitchPara1.Focus();
                 return;
             }
-            uint SwitchValue = cmd.strTouints(rbSwitchPara1.IsChecked == true ? "0" : "1");
+            uint SwitchValue = cmd.strTouints(rbSwitchPara1.IsChecked == true ? "2" : "1");//写1解锁，写2锁定
             var sendBytes = cmd.GetWriteEditParasCmd(App.DeviceLocalAddress, 1, SwitchValue);
             this.SendData(sendBytes);
 

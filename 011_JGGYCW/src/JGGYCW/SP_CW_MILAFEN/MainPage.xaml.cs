@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Windows;
+using SP_ANWG_LORA100A;
 namespace SP_CW_MILAFEN
 {
     /// <summary>
@@ -226,7 +227,7 @@ namespace SP_CW_MILAFEN
             Dictionary<string, string> ret = cmd.HandleReadVersionResponse(bytes, IDoneKey, IDtwoKey);
             Application.Current.Dispatcher.Invoke(() =>
             {
-                txtVersion.Text = ret[IDoneKey].ToString();
+                txtVersion.Text = ret[IDtwoKey].ToString();
             });
         }
 
@@ -510,7 +511,7 @@ namespace SP_CW_MILAFEN
             else
             {
                 //高频
-                val = 0xFA;
+                val = 0x09;
             }
             byte[] redata = cmd.GetSetFrequencyCmd(val);
             SendData(redata);

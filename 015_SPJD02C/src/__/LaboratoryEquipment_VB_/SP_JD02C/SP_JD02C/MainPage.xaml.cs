@@ -9,7 +9,7 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using CommandHelper;
 using TestToolMain;
-using TestToolMain.LogEntity;
+using static TestToolMain.LogEntity;
 
 namespace SP_JD02C
 {
@@ -438,7 +438,7 @@ namespace SP_JD02C
                 {
                     App.AddSystemLog(LogLevelEnum.Debug, $"读lora信道失败,错误码{redata[10]}!");
                 }
-                InformationTxt.Text = (redata[11] / 2 + 410).ToString();
+                InformationTxt.Text = ((double)redata[11] / 2 + 410).ToString();
             }
         }
 
@@ -520,7 +520,7 @@ namespace SP_JD02C
         private void btnWriteloraInformat_Click(object sender, RoutedEventArgs e)
         {
             if (String.IsNullOrEmpty(InformationTxt.Text)) return;
-            byte[] m = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)((String.IsNullOrEmpty(InformationTxt.Text) ? 0 : int.Parse(InformationTxt.Text) - 410) * 2));
+            byte[] m = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)((String.IsNullOrEmpty(InformationTxt.Text) ? 0 : double.Parse(InformationTxt.Text) - 410) * 2));
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
         }
@@ -558,8 +558,8 @@ namespace SP_JD02C
         {
             TextBox item = (TextBox)sender;
             if (ComputedInformation == null) return;
-            int frequency;
-            if (String.IsNullOrEmpty(item.Text) || !int.TryParse(item.Text, out frequency))
+            double frequency;
+            if (String.IsNullOrEmpty(item.Text) || !double.TryParse(item.Text, out frequency))
                 ComputedInformation.Text = "0";
             else
                 ComputedInformation.Text = $"(信道值:{(frequency - 410) * 2})";
