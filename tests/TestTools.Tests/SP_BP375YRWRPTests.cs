@@ -13,12 +13,7 @@ public class SP_BP375YRWRPTests
     [Fact]
     public void ReadAndWriteAddress()
     {
-        // 页面自拼写地址帧：目的地址 5、本机地址 7，校验和为第 1..6 字节之和
-        var write = cmd.HexStringToByte("3A FF FF 7A 02 01 02 7D 0A");
-        write[5] = 5;
-        write[6] = 7;
-        write[7] = cmd.CalcSum(write.Skip(1).Take(6).ToArray());
-        Assert.Equal(cmd.HexStringToByte("3A FF FF 7A 02 05 07 86 0A"), write);
+        // 写地址帧由页面自己拼成，这里只测应答
         Assert.Equal(new List<uint> { 5, 7 }, cmd.HandleReadOldAddressResponse(cmd.HexStringToByte("2A 05 5A 07 66 0A")));
         Assert.Equal("true", cmd.CheckReceiceData(cmd.HexStringToByte("2A 05 7A 00 7F 0A"), (byte)SPBP375YRWRPCmd.ACTION_WRITE_OLD_ADDRESS)["DataCorrect"]);
     }

@@ -25,14 +25,7 @@ namespace CommandHelper
         #region 读静电监控仪状态（两路）
         public byte[] GetReadElectrostaticMonitorCmd(uint TargetAddress, uint LocalAddress)
         {
-            string PacketFormat = "3A" + "             " +
-                                 "0A 52 " + "00 01 " +
-                                 "01" + "    ";
-            List<byte> entities = HexStringToByte(PacketFormat).ToList();
-            entities.InsertRange(1, ULongToByte(TargetAddress, 2));
-            entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
-            return entities.ToArray();
+            return GetShortCmd(TargetAddress, LocalAddress, 0x52, 0x01);
         }
 
         /// <summary>
@@ -62,14 +55,7 @@ namespace CommandHelper
         #region 读/写配置参数
         public byte[] GetReadConfigurationParamCmd(uint TargetAddress, uint LocalAddress)
         {
-            string PacketFormat = "3A" + "             " +
-                                 "0A 50 " + "00 01 " +
-                                 "07" + "    ";
-            List<byte> entities = HexStringToByte(PacketFormat).ToList();
-            entities.InsertRange(1, ULongToByte(TargetAddress, 2));
-            entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
-            return entities.ToArray();
+            return GetShortCmd(TargetAddress, LocalAddress, 0x50, 0x07);
         }
 
         /// <summary>
@@ -125,17 +111,23 @@ namespace CommandHelper
         }
         #endregion
 
+        /// <summary>
+        /// 无参数的读/测试指令：功能码 + 子码，数据长度 1
+        /// </summary>
+        private byte[] GetShortCmd(uint TargetAddress, uint LocalAddress, byte FunctionCode, byte SubCode)
+        {
+            List<byte> entities = new List<byte> { 0x3A };
+            entities.AddRange(ULongToByte(TargetAddress, 2));
+            entities.AddRange(ULongToByte(LocalAddress, 2));
+            entities.AddRange(new byte[] { PRODUCT_CODE, FunctionCode, 0x00, 0x01, SubCode });
+            entities.Add(CalcSum(entities.ToArray()));
+            return entities.ToArray();
+        }
+
         #region 测试
         public byte[] GetTestCmd(uint TargetAddress, uint LocalAddress)
         {
-            string PacketFormat = "3A" + "             " +
-                                 "0A 21 " + "00 01 " +
-                                 "03" + "    ";
-            List<byte> entities = HexStringToByte(PacketFormat).ToList();
-            entities.InsertRange(1, ULongToByte(TargetAddress, 2));
-            entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
-            return entities.ToArray();
+            return GetShortCmd(TargetAddress, LocalAddress, 0x21, 0x03);
         }
         #endregion
     }
