@@ -18,8 +18,8 @@ public class SOLLEVEXTests
     public void RestoreDefaults()
     {
         Assert.Equal(B("3A 00 05 00 01 03 71 00 21 09" + Z(32) + " DE"), cmd.GetWriteCountCmd(Dev, 1, 9, new uint[8]));
-        Assert.Equal(B("3A 00 05 00 01 03 71 00 31 13" + string.Concat(Enumerable.Repeat(" 00 01 00 01 00 01", 8)) + " 10"),
-            cmd.GetWriteCountParamCmd(Dev, 1, 19, Enumerable.Repeat(1u, 8).ToArray(), Enumerable.Repeat(0.01, 8).ToArray(), Enumerable.Repeat(0.01, 8).ToArray()));
+        Assert.Equal(B("3A 00 05 00 01 03 71 00 31 13 00 01 00 1D 00 01" + string.Concat(Enumerable.Repeat(" 00 01 00 01 00 01", 7)) + " 2C"),
+            cmd.GetWriteCountParamCmd(Dev, 1, 19, Enumerable.Repeat(1u, 8).ToArray(), new[] { 0.29 }.Concat(Enumerable.Repeat(0.01, 7)).ToArray(), Enumerable.Repeat(0.01, 8).ToArray()));
         Assert.Equal(B("3A 00 05 00 01 03 6F 00 09 09 01 01 01 01 01 01 01 01 CC"), cmd.GetWriteOutputStateCmd(Dev, 1, 9, Enumerable.Repeat(1u, 8).ToArray()));
         Assert.Equal(B("3A 00 05 00 01 03 6F 00 19 13" + string.Concat(Enumerable.Repeat(" 00 01 01", 8)) + " EE"),
             cmd.GetWriteOutputParamCmd(Dev, 1, 19, new uint[8], Enumerable.Repeat(0.1, 8).ToArray(), Enumerable.Repeat(0.1, 8).ToArray()));

@@ -17,8 +17,8 @@ public class SPYJZDW100BTests
         // 恢复默认（ReductThread）：计数清零、计数参数(1, 0.01, 0.01)、全部输出开、输出参数(0, 0.1, 0.1)、AD采集模式
         Assert.Equal(Hex("3A 01 02 00 01 03 71 00 21 09" + string.Concat(Enumerable.Repeat(" 00", 32)) + " DC"),
             cmd.GetWriteCountCmd(0x0102, 1, 9, new uint[8]));
-        Assert.Equal(Hex("3A 01 02 00 01 03 71 00 31 13" + string.Concat(Enumerable.Repeat(" 00 01 00 01 00 01", 8)) + " 0E"),
-            cmd.GetWriteCountParamCmd(0x0102, 1, 19, Enumerable.Repeat(1u, 8).ToArray(), Enumerable.Repeat(0.01, 8).ToArray(), Enumerable.Repeat(0.01, 8).ToArray()));
+        Assert.Equal(Hex("3A 01 02 00 01 03 71 00 31 13 00 01 00 1D 00 01" + string.Concat(Enumerable.Repeat(" 00 01 00 01 00 01", 7)) + " 2A"),
+            cmd.GetWriteCountParamCmd(0x0102, 1, 19, Enumerable.Repeat(1u, 8).ToArray(), new[] { 0.29 }.Concat(Enumerable.Repeat(0.01, 7)).ToArray(), Enumerable.Repeat(0.01, 8).ToArray()));
         Assert.Equal(Hex("3A 01 02 00 01 03 6F 00 09 09 01 01 01 01 01 01 01 01 CA"),
             cmd.GetWriteOutputStateCmd(0x0102, 1, 9, Enumerable.Repeat(1u, 8).ToArray()));
         Assert.Equal(Hex("3A 01 02 00 01 03 6F 00 19 13" + string.Concat(Enumerable.Repeat(" 00 01 01", 8)) + " EC"),

@@ -68,8 +68,9 @@ public class SP_WG200C_JDTests
         var m = cmd.HandleReadMountCmdResponse(Hex("2A 00 03 01 02 03 50 00 0B 08 01 19 02 01 32 19 03 00 08 01 0A"), "k")["k"];
         Assert.Equal((1u, 2.5f, 2u, 1u, 0.5f, 0.25f, 3u, 0u, 8u, 1u),
             (m.Protocol, m.CycleTime, m.CommInterface, m.CommMothed, m.PollDelay, m.PollReceive, m.BaudRate, m.CheckDigit, m.DataBits, m.StopBits));
-        // 页面写挂载时本机地址固定为 1
-        Assert.Equal(Hex("3A 01 02 00 01 03 70 00 0B 08 01 19 02 01 32 19 03 00 08 01 38"), cmd.GetWriteMountCmd(0x0102, 1, m));
+        // 页面写挂载时本机地址固定为 1；键入的 0.53 应发 53 (0x35)
+        m.PollDelay = 0.53f;
+        Assert.Equal(Hex("3A 01 02 00 01 03 70 00 0B 08 01 19 02 01 35 19 03 00 08 01 3B"), cmd.GetWriteMountCmd(0x0102, 1, m));
     }
 
     [Theory]

@@ -1292,9 +1292,9 @@ namespace SOLLEVEX
                 DistChild dc13 = new DistChild();
                 dc13.idNumber = cbCommInterface2.SelectedIndex;
                 dc13.ChildStartAddress = cbCommMothed2.SelectedIndex;
-                dc13.ChildEndAddress = (long)(double.Parse(string.IsNullOrWhiteSpace(tbPollDelay2.Text) ? "0" : tbPollDelay2.Text.Trim()) * 10);
-                dc13.DianAddress4 = (long)(double.Parse(string.IsNullOrWhiteSpace(tbPollReceive2.Text) ? "0" : tbPollReceive2.Text.Trim()) * 10);
-                dc13.DianAddress5 = (long)(double.Parse(string.IsNullOrWhiteSpace(tbPollTime.Text) ? "0" : tbPollTime.Text.Trim()) * 10);
+                dc13.ChildEndAddress = (long)Math.Round(double.Parse(string.IsNullOrWhiteSpace(tbPollDelay2.Text) ? "0" : tbPollDelay2.Text.Trim()) * 10);
+                dc13.DianAddress4 = (long)Math.Round(double.Parse(string.IsNullOrWhiteSpace(tbPollReceive2.Text) ? "0" : tbPollReceive2.Text.Trim()) * 10);
+                dc13.DianAddress5 = (long)Math.Round(double.Parse(string.IsNullOrWhiteSpace(tbPollTime.Text) ? "0" : tbPollTime.Text.Trim()) * 10);
                 dc13.Name = "通讯";
                 dic.Add(sp.Commod, dc13);
 

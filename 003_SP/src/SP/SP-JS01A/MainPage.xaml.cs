@@ -87,7 +87,7 @@ namespace SP_JS01A
                 App.AddSystemLog(LogEntity.LogLevelEnum.Warning, "请输入正确的闭合时间!");
                 return;
             }
-            byte[] redata = cmd.GetWriteCountParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, StepValue, (uint)(DelayTimevalue * 100), (uint)(CloseTimeValue * 100));
+            byte[] redata = cmd.GetWriteCountParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, StepValue, (uint)Math.Round(DelayTimevalue * 100), (uint)Math.Round(CloseTimeValue * 100));
 
             SendData(redata);
         }

@@ -280,11 +280,11 @@ namespace CommandHelper
         {
             for (int i = 0; i < DelayValues?.Count(); i++)
             {
-                DelayValues[i] = DelayValues[i] * 100;
+                DelayValues[i] = Math.Round(DelayValues[i] * 100);
             }
             for (int i = 0; i < CloseValues?.Count(); i++)
             {
-                CloseValues[i] = CloseValues[i] * 100;
+                CloseValues[i] = Math.Round(CloseValues[i] * 100);
             }
 
             string strdata = "3A" + "".PadRight(13, ' ') + "03" + "".PadRight(3, ' ') + "00" + "".PadRight(19, ' ');
@@ -830,14 +830,14 @@ namespace CommandHelper
             list.InsertRange(6, ULongToByte(0x70, 1));
 
             list.InsertRange(10, ULongToByte(MountParamvalues.Protocol, 1));
-            list.InsertRange(11, ULongToByte((uint)(MountParamvalues.CycleTime * 10), 1));
+            list.InsertRange(11, ULongToByte((uint)Math.Round(MountParamvalues.CycleTime * 10), 1));
             list.InsertRange(12, ULongToByte(MountParamvalues.EqupmentFlag, 1));
             list.InsertRange(13, ULongToByte(MountParamvalues.EqupmentVersion, 1));
             list.InsertRange(14, ULongToByte(MountParamvalues.EqupmentNums, 1));
             list.InsertRange(15, ULongToByte(MountParamvalues.CommInterface, 1));
             list.InsertRange(16, ULongToByte(MountParamvalues.CommMothed, 1));
-            list.InsertRange(17, ULongToByte((uint)(MountParamvalues.PollDelay * 10), 1));
-            list.InsertRange(18, ULongToByte((uint)(MountParamvalues.PollReceive * 10), 1));
+            list.InsertRange(17, ULongToByte((uint)Math.Round(MountParamvalues.PollDelay * 10), 1));
+            list.InsertRange(18, ULongToByte((uint)Math.Round(MountParamvalues.PollReceive * 10), 1));
             list.InsertRange(19, ULongToByte(MountParamvalues.BaudRate, 1));
             list.InsertRange(20, ULongToByte(MountParamvalues.CheckDigit, 1));
             list.InsertRange(21, ULongToByte(MountParamvalues.DataBits, 1));

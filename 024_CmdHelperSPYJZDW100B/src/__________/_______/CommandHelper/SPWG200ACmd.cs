@@ -293,11 +293,11 @@ namespace CommandHelper
         {
             for (int i = 0; i < DelayValues?.Count(); i++)
             {
-                DelayValues[i] = DelayValues[i] * 100;
+                DelayValues[i] = Math.Round(DelayValues[i] * 100);
             }
             for (int i = 0; i < CloseValues?.Count(); i++)
             {
-                CloseValues[i] = CloseValues[i] * 100;
+                CloseValues[i] = Math.Round(CloseValues[i] * 100);
             }
             string cmdHexString = "3A" + //起始帧
                                    "      " + //目标地址
@@ -758,14 +758,14 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_WRITE_RFPARAM, 1));
             target.InsertRange(10, ULongToByte(MountParamvalues.Protocol, 1));
-            target.InsertRange(11, ULongToByte((uint)(MountParamvalues.CycleTime * 10), 1));
+            target.InsertRange(11, ULongToByte((uint)Math.Round(MountParamvalues.CycleTime * 10), 1));
             target.InsertRange(12, ULongToByte(MountParamvalues.EqupmentFlag, 1));
             target.InsertRange(13, ULongToByte(MountParamvalues.EqupmentVersion, 1));
             target.InsertRange(14, ULongToByte(MountParamvalues.EqupmentNums, 1));
             target.InsertRange(15, ULongToByte(MountParamvalues.CommInterface, 1));
             target.InsertRange(16, ULongToByte(MountParamvalues.CommMothed, 1));
-            target.InsertRange(17, ULongToByte((uint)(MountParamvalues.PollDelay*10), 1));
-            target.InsertRange(18, ULongToByte((uint)(MountParamvalues.PollReceive*10), 1));
+            target.InsertRange(17, ULongToByte((uint)Math.Round(MountParamvalues.PollDelay*10), 1));
+            target.InsertRange(18, ULongToByte((uint)Math.Round(MountParamvalues.PollReceive*10), 1));
             target.InsertRange(19, ULongToByte(MountParamvalues.BaudRate, 1));
             target.InsertRange(20, ULongToByte(MountParamvalues.CheckDigit, 1));
             target.InsertRange(21, ULongToByte(MountParamvalues.DataBits, 1));

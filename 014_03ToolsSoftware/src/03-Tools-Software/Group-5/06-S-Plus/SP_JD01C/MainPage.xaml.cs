@@ -398,8 +398,8 @@ namespace DeviceModels
                 var jcType = this.jcTypeCB.SelectedIndex + 1;
                 var gdType = this.gdTypeCB.SelectedIndex;
                 List<uint> paramList = new List<uint>();
-                paramList.Add((uint)(iStrFrom * 100));
-                paramList.Add((uint)(iStrFrom1 * 100));
+                paramList.Add((uint)Math.Round(iStrFrom * 100));
+                paramList.Add((uint)Math.Round(iStrFrom1 * 100));
                 paramList.Add((uint)jcType);
                 paramList.Add((uint)gdType);
                 paramList.Add((uint)iStrFrom2);

@@ -387,10 +387,10 @@ namespace SP_JD02C
             configurationValue.Add(k1Value);
             configurationValue.Add(k2Value);
             configurationValue.Add(k3Value);
-            configurationValue.Add((uint)(k4Value * 100));
-            configurationValue.Add((uint)(k5Value * 100));
-            configurationValue.Add((uint)(k6Value * 100));
-            configurationValue.Add((uint)(k7Value * 100));
+            configurationValue.Add((uint)Math.Round(k4Value * 100));
+            configurationValue.Add((uint)Math.Round(k5Value * 100));
+            configurationValue.Add((uint)Math.Round(k6Value * 100));
+            configurationValue.Add((uint)Math.Round(k7Value * 100));
             byte[] cmdData;
             if (alarmTime.Visibility == Visibility.Visible)
             {

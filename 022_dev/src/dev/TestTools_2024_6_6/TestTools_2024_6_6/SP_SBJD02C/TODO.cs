@@ -577,21 +577,21 @@ namespace SP_SBJD02C
             else if (isInt == true)
             {
                 List<uint> args = new List<uint>();
-                args.Add((uint)(RESAlarmUpper1 * 100));
-                args.Add((uint)(RESAlarmLow1 * 100));
-                args.Add((uint)(Offset1 * 100));
-                args.Add((uint)(ACLeakageAlarm1 * 100));
-                args.Add((uint)(DCLeakageAlarm1 * 100));
-                args.Add((uint)(RESAlarmUpper2 * 100));
-                args.Add((uint)(RESAlarmLow2 * 100));
-                args.Add((uint)(Offset2 * 100));
-                args.Add((uint)(ACLeakageAlarm2 * 100));
-                args.Add((uint)(DCLeakageAlarm2 * 100));
-                args.Add((uint)(RESAlarmUpper3 * 100));
-                args.Add((uint)(RESAlarmLow3 * 100));
-                args.Add((uint)(Offset3 * 100));
-                args.Add((uint)(ACLeakageAlarm3 * 100));
-                args.Add((uint)(DCLeakageAlarm3 * 100));
+                args.Add((uint)Math.Round(RESAlarmUpper1 * 100));
+                args.Add((uint)Math.Round(RESAlarmLow1 * 100));
+                args.Add((uint)Math.Round(Offset1 * 100));
+                args.Add((uint)Math.Round(ACLeakageAlarm1 * 100));
+                args.Add((uint)Math.Round(DCLeakageAlarm1 * 100));
+                args.Add((uint)Math.Round(RESAlarmUpper2 * 100));
+                args.Add((uint)Math.Round(RESAlarmLow2 * 100));
+                args.Add((uint)Math.Round(Offset2 * 100));
+                args.Add((uint)Math.Round(ACLeakageAlarm2 * 100));
+                args.Add((uint)Math.Round(DCLeakageAlarm2 * 100));
+                args.Add((uint)Math.Round(RESAlarmUpper3 * 100));
+                args.Add((uint)Math.Round(RESAlarmLow3 * 100));
+                args.Add((uint)Math.Round(Offset3 * 100));
+                args.Add((uint)Math.Round(ACLeakageAlarm3 * 100));
+                args.Add((uint)Math.Round(DCLeakageAlarm3 * 100));
                 byte[] sendBytes = this.cmd.GetWriteDeviceParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, args);
                 App.SerialPortHelper?.SendData(sendBytes);
                 App.TcpHelper?.SendDataSync(sendBytes);

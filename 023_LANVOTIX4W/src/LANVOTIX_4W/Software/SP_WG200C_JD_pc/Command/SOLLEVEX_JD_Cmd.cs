@@ -164,11 +164,11 @@ namespace CommandHelper
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_WRITE_RF_MOUNT_LORACHANNEL_LORARATE_SAVEDATA_PARAM, 1));
             cmdlist.InsertRange(10, ULongToByte(MountParamvalues.Protocol, 1));
-            cmdlist.InsertRange(11, ULongToByte((uint)(MountParamvalues.CycleTime * 10), 1));
+            cmdlist.InsertRange(11, ULongToByte((uint)Math.Round(MountParamvalues.CycleTime * 10), 1));
             cmdlist.InsertRange(12, ULongToByte(MountParamvalues.CommInterface, 1));
             cmdlist.InsertRange(13, ULongToByte(MountParamvalues.CommMothed, 1));
-            cmdlist.InsertRange(14, ULongToByte((uint)(MountParamvalues.PollDelay * 100), 1));
-            cmdlist.InsertRange(15, ULongToByte((uint)(MountParamvalues.PollReceive * 100), 1));
+            cmdlist.InsertRange(14, ULongToByte((uint)Math.Round(MountParamvalues.PollDelay * 100), 1));
+            cmdlist.InsertRange(15, ULongToByte((uint)Math.Round(MountParamvalues.PollReceive * 100), 1));
             cmdlist.InsertRange(16, ULongToByte(MountParamvalues.BaudRate, 1));
             cmdlist.InsertRange(17, ULongToByte(MountParamvalues.CheckDigit, 1));
             cmdlist.InsertRange(18, ULongToByte(MountParamvalues.DataBits, 1));
