@@ -88,12 +88,12 @@ namespace SP_DP100
 
         private void BtnReadVersion_Click(object sender, RoutedEventArgs e)
         {
-            SendData(cmd.GetQueryDeviceVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.SendData(cmd.GetQueryDeviceVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
         private void BtnReadContent_Click(object sender, RoutedEventArgs e)
         {
-            SendData(cmd.GetReadDeviceContentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.SendData(cmd.GetReadDeviceContentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
         /// <summary>
@@ -122,21 +122,8 @@ namespace SP_DP100
             }
             //数据长度：指令码、模式、RTU指令、轮询数量、延时、超时各一字节，每个从机5字节
             var dataLength = (uint)(6 + 5 * rows.Count);
-            SendData(cmd.GetWriteDeviceParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, dataLength,
+            App.SendData(cmd.GetWriteDeviceParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, dataLength,
                 (uint)(int)cbMode.SelectedValue, rtuCmd, (uint)rows.Count, delay, timeout, param));
-        }
-
-        private void SendData(byte[] data)
-        {
-            if (App.SerialPortHelper == null && App.TcpHelper == null && !App.IsTcpServerHasSession())
-            {
-                App.AddSystemLog(LogLevelEnum.Warn, "请先打开串口或连接TCP");
-                return;
-            }
-            App.SerialPortHelper?.SendData(data);
-            App.TcpHelper?.SendDataSync(data);
-            if (App.IsTcpServerHasSession())
-                App.TcpServerSendData(data);
         }
 
         public override void OnSerialPortDataReceive(byte[] bytes)

@@ -40,6 +40,21 @@ namespace TestToolMain
         public static ObservableCollection<LogEntity> SerialPortLogs { get; } = new ObservableCollection<LogEntity>();
 
         /// <summary>
+        /// 在已打开的连接（串口、TCP客户端、TCP服务端选中的会话）上发送，都未打开时提示
+        /// </summary>
+        public static void SendData(byte[] data)
+        {
+            if (SerialPortHelper == null && TcpHelper == null && !IsTcpServerHasSession())
+            {
+                AddSystemLog(LogEntity.LogLevelEnum.Warn, "请先打开串口或连接TCP");
+                return;
+            }
+            SerialPortHelper?.SendData(data);
+            TcpHelper?.SendDataSync(data);
+            TcpServerSendData(data);
+        }
+
+        /// <summary>
         /// 向TCP服务端选中的会话发送数据
         /// </summary>
         public static void TcpServerSendData(byte[] data)

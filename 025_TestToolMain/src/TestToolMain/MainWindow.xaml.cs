@@ -231,31 +231,15 @@ namespace TestToolMain
                 App.DeviceLocalAddress = local;
         }
 
-        /// <summary>
-        /// 在已打开的连接上发送
-        /// </summary>
-        private static void SendToLinks(byte[] data)
-        {
-            if (App.SerialPortHelper == null && App.TcpHelper == null && !App.IsTcpServerHasSession())
-            {
-                App.AddSystemLog(LogLevelEnum.Warn, "请先打开串口或连接TCP");
-                return;
-            }
-            App.SerialPortHelper?.SendData(data);
-            App.TcpHelper?.SendDataSync(data);
-            if (App.IsTcpServerHasSession())
-                App.TcpServerSendData(data);
-        }
-
         private void BtnReadAddress_Click(object sender, RoutedEventArgs e)
         {
             waitReadAddress = true;
-            SendToLinks(baseCmd.GetReadAddressCmd(currentPage?.GetProductCode() ?? 0xff));
+            App.SendData(baseCmd.GetReadAddressCmd(currentPage?.GetProductCode() ?? 0xff));
         }
 
         private void BtnWriteAddress_Click(object sender, RoutedEventArgs e)
         {
-            SendToLinks(baseCmd.GetWriteAddressCmd(App.DeviceTargetAddress, App.DeviceLocalAddress,
+            App.SendData(baseCmd.GetWriteAddressCmd(App.DeviceTargetAddress, App.DeviceLocalAddress,
                 currentPage?.GetProductCode() ?? 0xff, currentPage?.GetOrderCode() ?? 0x00));
         }
 
