@@ -27,10 +27,10 @@ namespace CommandHelper
             }
             else 
             {
-                if (data.Length < 6)
+                if (data.Length < 7)
                 {
                     result.Add("DataCorrect", "false");
-                    result.Add("DataNotCorrectReason", "数据长度不匹配，数据长度不小于6");
+                    result.Add("DataNotCorrectReason", "数据长度不匹配，数据长度不小于7");
                     return result;
                 }
                 else if (expectFuntionCode != null && data[6] != expectFuntionCode)
