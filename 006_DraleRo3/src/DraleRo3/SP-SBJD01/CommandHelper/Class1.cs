@@ -671,13 +671,9 @@ namespace CommandHelper
             value *= 100;
             if (value < 0)
             {
-                value = Math.Abs(value);
+                var result = (short)Convert.ToInt32(value);
 
-                var result = Convert.ToInt64(value);
-
-                var hex = Int64ToHexString(result);
-
-                bytes = HexStringToByte(hex);
+                bytes = new byte[] { (byte)(result >> 8), (byte)result };
             }
             else
             {
