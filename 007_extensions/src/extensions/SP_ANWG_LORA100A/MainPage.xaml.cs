@@ -300,7 +300,12 @@ namespace SP_ANWG_LORA100A
                 App.AddSystemLog(LogLevelEnum.Success, "请填写本地地址结束位置");
                 txtLocalAddressTbEnd.Focus();
             }
-            else if (int.Parse(txtLocalAddressTbEnd.Text) < int.Parse(txtLocalAddressTbStart.Text))
+            else if (!int.TryParse(txtLocalAddressTbEnd.Text, out int endCheck) || !int.TryParse(txtLocalAddressTbStart.Text, out int startCheck))
+            {
+                App.AddSystemLog(LogLevelEnum.Success, "本地地址请输入数字");
+                txtLocalAddressTbEnd.Focus();
+            }
+            else if (endCheck < startCheck)
             {
                 App.AddSystemLog(LogLevelEnum.Success, "本地地址起始位置大于本地地址结束位置");
                 txtLocalAddressTbEnd.Focus();
