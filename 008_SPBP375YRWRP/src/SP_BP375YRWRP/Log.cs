@@ -17,7 +17,7 @@ namespace SP_BP375YRWRP
             lock (islock)
             {
 
-                if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
+                if (!System.IO.Directory.Exists(AppDomain.CurrentDomain.BaseDirectory + "\\" + dir)) System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "\\" + dir);
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "\\" + dir + "\\" + prefix + System.DateTime.Now.Year.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Hour.ToString() + ".log", true);
                 sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:ffff") + " " + logText);
                 sw.Close();
@@ -31,7 +31,7 @@ namespace SP_BP375YRWRP
         /// </summary>
         public static void ClearLog()
         {
-            if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
+            if (!System.IO.Directory.Exists(AppDomain.CurrentDomain.BaseDirectory+dir)) System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory+dir);
             System.IO.DirectoryInfo dir1 = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory+dir);
             System.IO.FileInfo[] files = dir1.GetFiles();
             //判断Logs文件夹下的文件是否为空。
