@@ -59,6 +59,12 @@ namespace CommandHelper
                 res.Add("DataNotCorrectReason", "数据首字节不为0x2A！\n " + Encoding.UTF8.GetString(data));
                 return res;
             }
+            else if (expectFuntionCode != null && data.Length < 7)
+            {
+                res.Add("DataCorrect", "false");
+                res.Add("DataNotCorrectReason", "数据长度不匹配，无法读取功能码");
+                return res;
+            }
             else if (expectFuntionCode != null && data[6] != expectFuntionCode)
             {
                 res.Add("DataCorrect", "false");
