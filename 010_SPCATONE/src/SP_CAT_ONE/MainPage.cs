@@ -206,6 +206,7 @@ namespace SP_CAT_ONE
                 uint.TryParse(cbTransfersMode.SelectedValue.ToString(), out transfersMode);
                 App.SerialPortHelper?.SendData(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
                 App.TcpHelper?.SendDataSync(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
+                App.TcpServerSendData(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
 
             }
             catch (Exception)
@@ -254,6 +255,7 @@ namespace SP_CAT_ONE
                 }
                 App.SerialPortHelper?.SendData(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -319,6 +321,7 @@ namespace SP_CAT_ONE
                 }
                 App.SerialPortHelper?.SendData(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -377,6 +380,7 @@ namespace SP_CAT_ONE
                 }
                 App.SerialPortHelper?.SendData(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -428,6 +432,7 @@ namespace SP_CAT_ONE
                 }
                 App.SerialPortHelper?.SendData(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -491,6 +496,7 @@ namespace SP_CAT_ONE
                 }
                 App.SerialPortHelper?.SendData(cmd.WriteNTPTestCmd());
                 App.TcpHelper?.SendDataSync(cmd.WriteNTPTestCmd());
+                App.TcpServerSendData(cmd.WriteNTPTestCmd());
             }
             catch (Exception)
             {
@@ -513,6 +519,7 @@ namespace SP_CAT_ONE
             }
             App.SerialPortHelper?.SendData(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         /// <summary>
         /// 处理读从机地址命令回应
@@ -559,8 +566,15 @@ namespace SP_CAT_ONE
                 txtTargetAdress.Focus();
                 return;
             }
-            uint localAddress = (uint)int.Parse(txtLocalAdress.Text);
-            uint targetAddress = (uint)int.Parse(txtTargetAdress.Text);
+            int localValue;
+            int targetValue;
+            if (!int.TryParse(txtLocalAdress.Text, out localValue) || !int.TryParse(txtTargetAdress.Text, out targetValue))
+            {
+                App.AddSystemLog(LogEntity.LogLevelEnum.Warn, "地址必须为数字");
+                return;
+            }
+            uint localAddress = (uint)localValue;
+            uint targetAddress = (uint)targetValue;
             List<uint> addressList = new List<uint>();
             addressList.Add(localAddress);
             addressList.Add(targetAddress);
@@ -598,6 +612,7 @@ namespace SP_CAT_ONE
             }
             App.SerialPortHelper?.SendData(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
 
         }
         /// <summary>
@@ -685,6 +700,7 @@ namespace SP_CAT_ONE
             }
             App.SerialPortHelper?.SendData(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
         private void HandleReadRestart(byte[] bytes)
