@@ -60,6 +60,7 @@ namespace SP_DP100.Helpers
             }
             catch (Exception ex)
             {
+                dataReader = null;
                 Logs.AppLog(ex.Message, "DATA_");
             }
             return dataReader;
@@ -82,6 +83,7 @@ namespace SP_DP100.Helpers
             }
             catch (Exception ex)
             {
+                dataReader = null;
                 Logs.AppLog(ex.Message, "DATA_");
             }
             return dataReader;
