@@ -750,16 +750,14 @@ namespace SP_GWJ100A {
                 int indexValue = ktTime.Text.IndexOf('.');
                 int indexbhValue = bkTime.Text.IndexOf('.');
                 if (indexValue != -1) {
-                    string[] result = ktTime.Text.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (result[1].Length > 1) {
+                    if (ktTime.Text.Substring(indexValue + 1).Length > 1) {
                         App.AddSystemLog(LogEntity.LogLevelEnum.Info, "第" + (i + 1) + "导通时间只能存在一位小数");
                         ktTime.Focus();
                         return;
                     }
                 }
                 if (indexbhValue != -1) {
-                    string[] result = bkTime.Text.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (result[1].Length > 1) {
+                    if (bkTime.Text.Substring(indexbhValue + 1).Length > 1) {
                         App.AddSystemLog(LogEntity.LogLevelEnum.Info, "第" + (i + 1) + "断开时间只能存在一位小数");
                         bkTime.Focus();
                         return;
