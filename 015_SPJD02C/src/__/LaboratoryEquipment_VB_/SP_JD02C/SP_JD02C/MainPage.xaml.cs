@@ -375,13 +375,33 @@ namespace SP_JD02C
             uint k2Value = (uint)cbWirelessChannel.SelectedIndex;
             uint k3Value = 0;
             float k4Value = 0;//通道一电阻报警值
-            float.TryParse(TxtResistanceAlarmUpperLimit.Text, out k4Value);
+            if (!float.TryParse(TxtResistanceAlarmUpperLimit.Text, out k4Value))
+            {
+                App.AddSystemLog(LogLevelEnum.Debug, "手环电阻报警上限值格式不正确");
+                TxtResistanceAlarmUpperLimit.Focus();
+                return;
+            }
             float k5Value = 0;//通道一电阻恢复值
-            float.TryParse(TxtResistanceAlarmLowerLimit.Text, out k5Value);
+            if (!float.TryParse(TxtResistanceAlarmLowerLimit.Text, out k5Value))
+            {
+                App.AddSystemLog(LogLevelEnum.Debug, "手环电阻报警下限值格式不正确");
+                TxtResistanceAlarmLowerLimit.Focus();
+                return;
+            }
             float k6Value = 0;//通道二电阻报警值
-            float.TryParse(TxtResistanceAlarmUpperLimit1.Text, out k6Value);
+            if (!float.TryParse(TxtResistanceAlarmUpperLimit1.Text, out k6Value))
+            {
+                App.AddSystemLog(LogLevelEnum.Debug, "静电皮电阻报警上限值格式不正确");
+                TxtResistanceAlarmUpperLimit1.Focus();
+                return;
+            }
             float k7Value = 0; //通道二电阻恢复值
-            float.TryParse(TxtResistanceAlarmLowerLimit1.Text, out k7Value);
+            if (!float.TryParse(TxtResistanceAlarmLowerLimit1.Text, out k7Value))
+            {
+                App.AddSystemLog(LogLevelEnum.Debug, "静电皮电阻报警下限值格式不正确");
+                TxtResistanceAlarmLowerLimit1.Focus();
+                return;
+            }
             List<uint> configurationValue = new List<uint>();
             #region //添加到集合中
             configurationValue.Add(k1Value);
@@ -520,7 +540,13 @@ namespace SP_JD02C
         private void btnWriteloraInformat_Click(object sender, RoutedEventArgs e)
         {
             if (String.IsNullOrEmpty(InformationTxt.Text)) return;
-            byte[] m = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)((String.IsNullOrEmpty(InformationTxt.Text) ? 0 : double.Parse(InformationTxt.Text) - 410) * 2));
+            double frequency;
+            if (!double.TryParse(InformationTxt.Text, out frequency) || frequency < 410)
+            {
+                App.AddSystemLog(LogLevelEnum.Debug, "请填写有效的信道频率");
+                return;
+            }
+            byte[] m = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)((frequency - 410) * 2));
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
         }
