@@ -594,7 +594,7 @@ namespace CommandHelper
 
         public Tuple<Byte, Byte> HandleReadIRDistanceResponse(byte[] Data)
         {
-            if (CheckReceiceData(Data,0x50)["DataCorrect"] == "true")
+            if (CheckReceiceData(Data,0x43)["DataCorrect"] == "true")
             {
                 return new Tuple<byte, byte>(Data[10], Data[11]);
             }
