@@ -92,6 +92,8 @@ namespace CommandHelper
                 if (CheckReceiceModbus(data))
                 {
                     valueCode = data.Skip(3).Take(16).ToArray();
+                    if (valueCode.Length < 16)
+                        return null;
                 }
                 else
                     return null;
