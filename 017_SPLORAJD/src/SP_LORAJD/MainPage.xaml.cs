@@ -255,7 +255,13 @@ namespace SP_LORAJD
             List<uint> ls = new List<uint>();
             for (int i = 0; i < 12; i++)
             {
-                ls.Add(uint.Parse(mo.Equipment[i]));
+                uint value;
+                if (!uint.TryParse(mo.Equipment[i], out value))
+                {
+                    App.AddSystemLog(LogEntity.LogLevelEnum.Info, "设备参数应是数字");
+                    return;
+                }
+                ls.Add(value);
 
             }
 
