@@ -493,7 +493,7 @@ namespace DALRETIX
             }
             uint length = uint.Parse(tb_datalength.Text);
 
-            uint time_out =uint.Parse((double.Parse(tb_timelength.Text) * 10).ToString());
+            uint time_out =(uint)Math.Round(double.Parse(tb_timelength.Text) * 10);
 
             App.SerialPortHelper?.SendData((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
             App.TcpHelper?.SendDataSync((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
@@ -543,7 +543,7 @@ namespace DALRETIX
                 tb_timelength.Focus();
                 return;
             }
-            uint time_out =uint.Parse((double.Parse(tb_timelength.Text) * 10).ToString());
+            uint time_out =(uint)Math.Round(double.Parse(tb_timelength.Text) * 10);
             string data = tb_data.Text;
             App.SerialPortHelper?.SendData((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
             App.TcpHelper?.SendDataSync((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
