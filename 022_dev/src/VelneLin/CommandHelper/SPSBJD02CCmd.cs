@@ -17,7 +17,7 @@ namespace CommandHelper
         /// <summary>
         /// 设置设备地址指令
         /// </summary>
-        public const int ACTION_WRITE_DEVICE_ADDRESS = 61;
+        public const int ACTION_WRITE_DEVICE_ADDRESS = 0x61;
         #endregion
         #region 设备参数
         /// <summary>
