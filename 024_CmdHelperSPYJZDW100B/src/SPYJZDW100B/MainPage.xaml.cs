@@ -278,7 +278,13 @@ namespace SPYJZDW100B
 
         public override void OnPageShow()
         {
-
+            if (!IsOutputState)
+            {
+                IsOutputState = true;
+                Thread outputStateThread = new Thread(new ThreadStart(this.OutputStateThread));
+                outputStateThread.IsBackground = true;
+                outputStateThread.Start();
+            }
         }
         #endregion
 
@@ -1700,24 +1706,37 @@ namespace SPYJZDW100B
 
         public byte[] HuTong(string str, bool isok, string PortName1, string PortName2, int delayTime = 300)
         {
-
-            if (sp == null)
+            try
             {
-                sp = new SerialPort();
-                sp.PortName = PortName1;
+                if (sp == null)
+                {
+                    sp = new SerialPort();
+                    sp.PortName = PortName1;
+                }
+                if (!sp.IsOpen)
+                {
+                    sp.Open();
+                }
+                if (sp2 == null)
+                {
+                    sp2 = new SerialPort();
+                    sp2.PortName = PortName2;
+                }
+                if (!sp2.IsOpen)
+                {
+                    sp2.Open();
+                }
             }
-            if (!sp.IsOpen)
+            catch (Exception ex)
             {
-                sp.Open();
-            }
-            if (sp2 == null)
-            {
-                sp2 = new SerialPort();
-                sp2.PortName = PortName2;
-            }
-            if (!sp2.IsOpen)
-            {
-                sp2.Open();
+                if (sp != null && sp.IsOpen)
+                {
+                    sp.Close();
+                }
+                sp = null;
+                sp2 = null;
+                TestToolMain.App.AddSystemLog(TestToolMain.LogEntity.LogLevelEnum.ERROR, "HuTong 错误:" + ex.Message);
+                return new byte[0];
             }
 
             byte[] data = cmd.AscToByte(str);
