@@ -1072,23 +1072,23 @@ namespace CommandHelper
                 }
                 target.InsertRange(27 + i, ULongToByte(item, 1));
             }
-            string[] wifiIds = ServerSettingvalues.WifiId.Split('.');
+            byte[] wifiIds = AscToByte(ServerSettingvalues.WifiId);
             for (int i = 0; i < 32; i++)
             {
                 uint item = 0;
                 if (i < wifiIds.Length)
                 {
-                    item = StrToUints(wifiIds[i]);
+                    item = wifiIds[i];
                 }
                 target.InsertRange(31 + i, ULongToByte(item, 1));
             }
-            string[] wifiPwds = ServerSettingvalues.WifiPwd.Split('.');
+            byte[] wifiPwds = AscToByte(ServerSettingvalues.WifiPwd);
             for (int i = 0; i < 32; i++)
             {
                 uint item = 0;
                 if (i < wifiPwds.Length)
                 {
-                    item = StrToUints(wifiPwds[i]);
+                    item = wifiPwds[i];
                 }
                 target.InsertRange(63 + i, ULongToByte(item, 1));
             }
