@@ -100,7 +100,7 @@ namespace CommandHelper
                 result.Add(KEY_DATA_NOT_CORRECT_REASON, "数据首字节不为0x2A");
                 return result;
             }
-            if (data.Length < 6)
+            if (data.Length < 6 || (expectFuntionCode != null && data.Length < 7))
             {
                 result.Add(KEY_DATA_IS_CORRECT, "false");
                 result.Add(KEY_DATA_NOT_CORRECT_REASON, "数据长度不匹配，数据长度不小于6");
@@ -147,7 +147,7 @@ namespace CommandHelper
                     result.Add(KEY_DATA_NOT_CORRECT_REASON, "数据首字节不为0x2A");
                     return result;
                 }
-                if (data.Length < 6)
+                if (data.Length < 6 || (expectFuntionCode != null && data.Length < 7))
                 {
                     result.Add(KEY_DATA_IS_CORRECT, "false");
                     result.Add(KEY_DATA_NOT_CORRECT_REASON, "数据长度不匹配，数据长度不小于6");
