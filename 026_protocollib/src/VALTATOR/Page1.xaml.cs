@@ -1541,6 +1541,7 @@ namespace SOLLEVEX
                 else
                 {
                     if (Convert.ToInt32(tb.Text, 16) != 0) Data += tb.Text;
+                    else Data += "00000000";
                 }
             }
             byte[] sendData = cmd.WriteDoorLockCacheByte((int)App.DeviceLocalAddress, (int)App.DeviceTargetAddress, Data);
@@ -1621,7 +1622,7 @@ namespace SOLLEVEX
             TextBox tb = (TextBox)sender;
             if (ComputedInformation == null) return;
             if (string.IsNullOrEmpty(tb.Text)) ComputedInformation.Text = "0";
-            else ComputedInformation.Text = $"(信道值:{(double.Parse(tb.Text) - 410) * 2})";
+            else if (double.TryParse(tb.Text, out double chValue)) ComputedInformation.Text = $"(信道值:{(chValue - 410) * 2})";
         }
 
         private void Ellipse_MouseLeftButtonDown_1(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -1743,6 +1744,11 @@ namespace SOLLEVEX
         }
         public override void OnPageShow()
         {
+            if (!IsOutputState)
+            {
+                IsOutputState = true;
+                new Thread(OutputStateThread) { IsBackground = true }.Start();//输出状态
+            }
         }
 
         private void btnReduct_Click(object sender, RoutedEventArgs e)
@@ -1943,6 +1949,12 @@ namespace SOLLEVEX
             catch (Exception ex)
             {
                 MessageBox.Show(ex.StackTrace);
+                IsOneTest = false;
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    btnOneTest.DataContext = false;
+                }));
+                if (App.TcpHelper != null) await App.TcpHelper.StartAutoRead();
             }
         }
 
@@ -2008,7 +2020,8 @@ namespace SOLLEVEX
         private void btnWriteloraInformat_Click(object sender, RoutedEventArgs e)
         {
             if (string.IsNullOrEmpty(InformationTxt.Text)) return;
-            byte[] sendData = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)(string.IsNullOrEmpty(InformationTxt.Text) ? 0 : ((double.Parse(InformationTxt.Text) - 410) * 2)));
+            if (!double.TryParse(InformationTxt.Text, out double infoValue)) return;
+            byte[] sendData = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)(string.IsNullOrEmpty(InformationTxt.Text) ? 0 : ((infoValue - 410) * 2)));
             SendData(sendData);
         }
         private void btnReadloraRate_Click(object sender, RoutedEventArgs e)
