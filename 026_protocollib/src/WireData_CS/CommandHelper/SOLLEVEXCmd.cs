@@ -401,7 +401,7 @@ namespace CommandHelper
                     }
                     Count += BytesToUInt(0, 0, 0, inputState[j]).ToString();
 
-                    if (j >= inputState.Count())
+                    if (j >= inputState.Count() - 1)
                     {
                     }
                     else
