@@ -393,7 +393,7 @@ namespace CommandHelper
                 for (int i = 0; i < rr.Count(); i++)
                 {
                     FuncMode += BytesToUInt(0x00, 0x00, 0x00, rr[i]).ToString();
-                    if (i >= rr.Count())
+                    if (i >= rr.Count() - 1)
                     {
                     }
                     else
