@@ -161,6 +161,7 @@ namespace SP_LORAJD
             }
             App.SerialPortHelper?.SendData(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
             App.TcpHelper?.SendDataSync(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
+            App.TcpServerSendData(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
         }
         private void HandCommnd(byte[] bytes, bool isModbus)
         {
@@ -267,6 +268,7 @@ namespace SP_LORAJD
 
             App.SerialPortHelper?.SendData(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
             App.TcpHelper?.SendDataSync(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
+            App.TcpServerSendData(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
         }
         private void WriteRoute_Click(object sender, RoutedEventArgs e)
         {
@@ -295,6 +297,7 @@ namespace SP_LORAJD
 
                 App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
+                App.TcpServerSendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
 
             }
             catch (Exception ex)
@@ -331,6 +334,7 @@ namespace SP_LORAJD
 
                 App.SerialPortHelper?.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
+                App.TcpServerSendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
 
             }
             catch (Exception ex)
@@ -349,6 +353,7 @@ namespace SP_LORAJD
             }
             App.SerialPortHelper?.SendData(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
             App.TcpHelper?.SendDataSync(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
+            App.TcpServerSendData(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
         }
         private void HandVersionCommnd(byte[] bytes, bool isModbus)
         {
@@ -368,6 +373,7 @@ namespace SP_LORAJD
             }
             App.SerialPortHelper?.SendData(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
             App.TcpHelper?.SendDataSync(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
+            App.TcpServerSendData(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
         }
         private void HandAddressCommnd(byte[] bytes, bool isModbus)
         {
@@ -401,6 +407,7 @@ namespace SP_LORAJD
 
                 App.SerialPortHelper?.SendData(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
+                App.TcpServerSendData(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
             }
             catch (Exception ex)
             {

@@ -304,6 +304,7 @@ namespace SP_LORASN
                 }
                 App.SerialPortHelper?.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.TcpServerSendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -347,6 +348,7 @@ namespace SP_LORASN
                 byte[] sendBytes = cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route);
                 App.SerialPortHelper?.SendData(sendBytes);
                 App.TcpHelper?.SendDataSync(sendBytes);
+                App.TcpServerSendData(sendBytes);
             }
             catch (Exception)
             {
@@ -366,6 +368,7 @@ namespace SP_LORASN
 
                 App.SerialPortHelper?.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.TcpServerSendData(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -414,6 +417,7 @@ namespace SP_LORASN
                 byte[] sendBytes = cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, Rate);
                 App.SerialPortHelper?.SendData(sendBytes);
                 App.TcpHelper?.SendDataSync(sendBytes);
+                App.TcpServerSendData(sendBytes);
             }
             catch (Exception)
             {
@@ -432,6 +436,7 @@ namespace SP_LORASN
                 }
                 App.SerialPortHelper?.SendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.TcpServerSendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -448,6 +453,7 @@ namespace SP_LORASN
             }
             App.SerialPortHelper?.SendData(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         public bool CommValidate(string key = "")
         {
@@ -470,6 +476,7 @@ namespace SP_LORASN
                 }
                 App.SerialPortHelper?.SendData(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -512,6 +519,7 @@ namespace SP_LORASN
                 byte[] sendBytes = cmd.HandWriteSerialRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, baudrate, datap, odd);
                 App.SerialPortHelper?.SendData(sendBytes);
                 App.TcpHelper?.SendDataSync(sendBytes);
+                App.TcpServerSendData(sendBytes);
             }
             catch (Exception ex)
             {
@@ -530,6 +538,7 @@ namespace SP_LORASN
                 }
                 App.SerialPortHelper?.SendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.TcpServerSendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -547,6 +556,7 @@ namespace SP_LORASN
                 }
                 App.SerialPortHelper?.SendData(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -573,6 +583,7 @@ namespace SP_LORASN
                 }
                 App.SerialPortHelper?.SendData(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
                 App.TcpHelper?.SendDataSync(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.TcpServerSendData(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -618,6 +629,9 @@ namespace SP_LORASN
                     HandWriteRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress,
                     uint.Parse(ReHour.Text), uint.Parse(ReMinute.Text), uint.Parse(InitHour.Text), uint.Parse(InitMinute.Text)));
                 App.TcpHelper?.SendDataSync(cmd.
+                    HandWriteRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress,
+                    uint.Parse(ReHour.Text), uint.Parse(ReMinute.Text), uint.Parse(InitHour.Text), uint.Parse(InitMinute.Text)));
+                App.TcpServerSendData(cmd.
                     HandWriteRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress,
                     uint.Parse(ReHour.Text), uint.Parse(ReMinute.Text), uint.Parse(InitHour.Text), uint.Parse(InitMinute.Text)));
             }

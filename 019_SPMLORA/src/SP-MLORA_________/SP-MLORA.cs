@@ -150,6 +150,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
         }
 
         private void HandModuleCommnd(byte[] bytes)
@@ -185,6 +186,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,baud));
             App.TcpHelper?.SendDataSync(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, baud));
+            App.TcpServerSendData(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, baud));
         }
 
         /// <summary>
@@ -201,6 +203,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandRFCommnd(byte[] bytes)
@@ -276,6 +279,7 @@ namespace DALRETIX
                 uint load = uint.Parse(tb_Load.Text);
                 App.SerialPortHelper?.SendData((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
                 App.TcpHelper?.SendDataSync((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
+                App.TcpServerSendData((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
             }
             catch (Exception)
             {
@@ -297,6 +301,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandEIRPCommnd(byte[] bytes)
@@ -340,6 +345,7 @@ namespace DALRETIX
                 uint ilim = uint.Parse(tb_ILIM.Text);
                 App.SerialPortHelper?.SendData((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
                 App.TcpHelper?.SendDataSync((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
+                App.TcpServerSendData((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
 
             }
             catch (Exception)
@@ -379,6 +385,7 @@ namespace DALRETIX
 
                 App.SerialPortHelper?.SendData((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
                 App.TcpHelper?.SendDataSync((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
+                App.TcpServerSendData((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
 
             }
             catch (Exception)
@@ -401,6 +408,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         /// <summary>
@@ -444,6 +452,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
         }
 
         private void HandtSRLengthCommnd(byte[] bytes)
@@ -497,6 +506,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
             App.TcpHelper?.SendDataSync((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
+            App.TcpServerSendData((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
 
         }
         private void HandtRDataCommnd(byte[] bytes)
@@ -547,6 +557,7 @@ namespace DALRETIX
             string data = tb_data.Text;
             App.SerialPortHelper?.SendData((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
             App.TcpHelper?.SendDataSync((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
+            App.TcpServerSendData((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
         }
         /// <summary>
         /// 查询跳频设置(FF FD F4 00 01 11  50  01 0C 00000000 1538 16)
@@ -562,6 +573,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandFrequencyCommnd(byte[] bytes)
@@ -596,6 +608,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
             App.TcpHelper?.SendDataSync((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.TcpServerSendData((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
 
         }
 
@@ -613,6 +626,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandCenterFrequencyCommnd(byte[] bytes)
@@ -647,6 +661,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
             App.TcpHelper?.SendDataSync((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.TcpServerSendData((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
         }
 
         /// <summary>
@@ -672,6 +687,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.WriteLampCmd( App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
             App.TcpHelper?.SendDataSync((cmd.WriteLampCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.TcpServerSendData((cmd.WriteLampCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
         }
 
         /// <summary>
@@ -697,6 +713,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
             App.TcpHelper?.SendDataSync((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.TcpServerSendData((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
         }
 
         /// <summary>
@@ -713,6 +730,7 @@ namespace DALRETIX
             }
             App.SerialPortHelper?.SendData((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandGetMacCommnd(byte[] bytes)
@@ -784,6 +802,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,data)));
             App.TcpHelper?.SendDataSync((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data)));
+            App.TcpServerSendData((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data)));
         }
 
         /// <summary>
@@ -801,6 +820,7 @@ namespace DALRETIX
 
             App.SerialPortHelper?.SendData((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
             App.TcpHelper?.SendDataSync((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.TcpServerSendData((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
 
         }
 

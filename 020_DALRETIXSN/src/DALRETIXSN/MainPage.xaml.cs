@@ -181,6 +181,7 @@ namespace DALRETIXSN
                 }
                 App.SerialPortHelper?.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -229,6 +230,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpServerSendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -254,6 +256,7 @@ namespace DALRETIXSN
                 }
                 App.SerialPortHelper?.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetRateParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetRateParamCmd(App.DeviceLocalAddress));
 
             }
             catch (Exception)
@@ -293,6 +296,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpServerSendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -317,6 +321,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -352,6 +357,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -391,6 +397,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
                 App.TcpHelper?.SendDataSync(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpServerSendData(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -414,6 +421,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -470,6 +478,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
                 App.TcpHelper?.SendDataSync(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
+                App.TcpServerSendData(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
             }
             catch (Exception)
 
@@ -491,6 +500,7 @@ namespace DALRETIXSN
                 }
                 App.SerialPortHelper?.SendData(cmd.ResetParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.ResetParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.ResetParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -515,6 +525,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
                 App.TcpHelper?.SendDataSync(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
+                App.TcpServerSendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -592,6 +603,7 @@ namespace DALRETIXSN
                 //发送串口数据
                 App.SerialPortHelper?.SendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
+                App.TcpServerSendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {

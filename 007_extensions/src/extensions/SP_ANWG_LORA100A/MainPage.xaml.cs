@@ -147,6 +147,8 @@ namespace SP_ANWG_LORA100A
                 cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(
                 cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(
+                cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
         private void HandCommnd(Byte[] bytes)
@@ -177,6 +179,8 @@ namespace SP_ANWG_LORA100A
                 cmd.GetReadOnLineCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(
                 cmd.GetReadOnLineCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(
+                cmd.GetReadOnLineCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         /// <summary>
         /// 读状态
@@ -193,6 +197,8 @@ namespace SP_ANWG_LORA100A
             App.SerialPortHelper?.SendData(
                 cmd.GetReadStateCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(
+                cmd.GetReadStateCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(
                 cmd.GetReadStateCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         /// <summary>
@@ -282,6 +288,7 @@ namespace SP_ANWG_LORA100A
             }
             App.SerialPortHelper?.SendData(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
             App.TcpHelper?.SendDataSync(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
+            App.TcpServerSendData(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
         }
         /// <summary>
         /// 自动写状态指令开始
@@ -390,6 +397,7 @@ namespace SP_ANWG_LORA100A
                         {
                             App.SerialPortHelper?.SendData(cmd.HandWriteStateCmdResponse(uint.Parse(i.ToString()), App.DeviceTargetAddress, item));
                             App.TcpHelper?.SendDataSync(cmd.HandWriteStateCmdResponse(uint.Parse(i.ToString()), App.DeviceTargetAddress, item));
+                            App.TcpServerSendData(cmd.HandWriteStateCmdResponse(uint.Parse(i.ToString()), App.DeviceTargetAddress, item));
                             App.AddSystemLog(LogLevelEnum.Success, $"地址{i}发送状态");
                             Log.AppLog($"地址{i}发送状态");
                             Thread.Sleep(intervaTime);
@@ -425,6 +433,8 @@ namespace SP_ANWG_LORA100A
             App.SerialPortHelper?.SendData(
                 cmd.GetReadDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(
+                cmd.GetReadDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(
                 cmd.GetReadDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
@@ -499,6 +509,7 @@ namespace SP_ANWG_LORA100A
                 uint serialAdd6 = uint.Parse(SerialAddress6.Text);
                 App.SerialPortHelper?.SendData(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
+                App.TcpServerSendData(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
             }
             catch (Exception)
             {
@@ -527,6 +538,7 @@ namespace SP_ANWG_LORA100A
                 uint serialAdd = uint.Parse(cbSelectDevice.Text);
                 App.SerialPortHelper?.SendData(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
+                App.TcpServerSendData(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
             }
         }
 
@@ -554,6 +566,7 @@ namespace SP_ANWG_LORA100A
                 uint route = uint.Parse(txtRoute.Text);
                 App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
                 App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
+                App.TcpServerSendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
             }
             catch (Exception)
             {
@@ -565,6 +578,7 @@ namespace SP_ANWG_LORA100A
         {
             App.SerialPortHelper?.SendData(cmd.HandWriteOverDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             App.TcpHelper?.SendDataSync(cmd.HandWriteOverDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.TcpServerSendData(cmd.HandWriteOverDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
         public bool CommValidate(string key = "")

@@ -212,6 +212,7 @@ namespace SP_JD02C
                 return;
             App.SerialPortHelper?.SendData(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
             App.TcpHelper?.SendDataSync(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
+            App.TcpServerSendData(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
         }
 
         /// <summary>
@@ -250,6 +251,7 @@ namespace SP_JD02C
                 return;
             App.SerialPortHelper?.SendData(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
             App.TcpHelper?.SendDataSync(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
+            App.TcpServerSendData(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
         }
 
         /// <summary>
@@ -523,6 +525,7 @@ namespace SP_JD02C
             byte[] m = cmd.GetReadLoraPatternCmd(App.DeviceLocalAddress, App.DeviceTargetAddress);
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
         }
         private void btnWritelora_Click(object sender, RoutedEventArgs e)
         {
@@ -535,6 +538,7 @@ namespace SP_JD02C
             byte[] m = cmd.GetReadLoraInformationCmd(1, App.DeviceLocalAddress);
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
 
         }
         private void btnWriteloraInformat_Click(object sender, RoutedEventArgs e)
@@ -549,6 +553,7 @@ namespace SP_JD02C
             byte[] m = cmd.GetWriteLoraInforamtionCmd(1, App.DeviceLocalAddress, (uint)((frequency - 410) * 2));
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
         }
         private void btnReadloraRate_Click(object sender, RoutedEventArgs e)
         {
@@ -557,6 +562,7 @@ namespace SP_JD02C
             byte[] m = cmd.GetReadLoraRateCmd(1, App.DeviceLocalAddress);
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
 
         }
         private void btnWriteloraRate_Click(object sender, RoutedEventArgs e)
@@ -565,6 +571,7 @@ namespace SP_JD02C
             byte[] m = cmd.GetWriteLoraRateCmd(1, App.DeviceLocalAddress, row);
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
         }
 
         private void btnWriteloraData_Click(object sender, RoutedEventArgs e)
@@ -572,12 +579,14 @@ namespace SP_JD02C
             byte[] m = cmd.GetWriteLoraDataCmd(1, App.DeviceLocalAddress);
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
         }
         private void btnWriteloraRecover_Click(object sender, RoutedEventArgs e)
         {
             byte[] m = cmd.GetWriteLoraRecoverCmd(1, App.DeviceLocalAddress);
             App.SerialPortHelper?.SendData(m);
             App.TcpHelper?.SendDataSync(m);
+            App.TcpServerSendData(m);
         }
 
         private void InformationTxt_TextChanged(object sender, TextChangedEventArgs e)
