@@ -21,6 +21,7 @@ public class BaseCmdTests
     [InlineData("", "数据为空")]
     [InlineData("3A 00 01 00 02 05 41 00 04 00 12 34 00 07 D4", "数据首字节不为0x2A")]
     [InlineData("2A 00 01", "数据长度不匹配，数据长度不小于6")]
+    [InlineData("2A 00 01 00 02 05", "数据长度不匹配")]
     [InlineData("2A 00 01 00 02 05 61 00 04 00 12 34 00 07 E4", "功能码不匹配")]
     [InlineData("2A 00 01 00 02 05 41 00 04 00 12 34 00 07 C5", "校验和不匹配")]
     public void CheckReceiceData_RejectsBadFrames(string hex, string reason)

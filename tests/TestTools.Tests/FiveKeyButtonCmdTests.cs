@@ -50,6 +50,7 @@ public class FiveKeyButtonCmdTests
 
     [Theory]
     [InlineData("2A 00 01", null, "数据长度不匹配")]
+    [InlineData("2A 00 01 00 02 05", null, "数据长度不匹配")]
     [InlineData("2A 00 01 00 02 05 53 00 03 01 03 01 8D", null, "功能码不匹配")]
     [InlineData("2A 00 01 00 02 07 50 00 03 01 03 01 8C", (byte)0x05, "产品标识符不匹配")]
     [InlineData("2A 00 01 00 02 05 50 00 03 01 03 01 8B", null, "校验和不匹配")]

@@ -92,6 +92,7 @@ public class SP_CAT_ONETests
 
     [Theory]
     [InlineData("2A 00 02 00", "数据长度不匹配")]
+    [InlineData("2A 00 02 00 01 12", "数据长度不匹配")]
     [InlineData("3A 00 02 00 01 12 53 00 03 03 00 03 9B", "数据首字节不为0x2A")]
     [InlineData("2A 00 02 00 01 12 54 00 03 03 00 03 9C", "功能码不匹配")]
     [InlineData("2A 00 02 00 01 12 53 00 03 03 00 03 9A", "校验和不匹配")]

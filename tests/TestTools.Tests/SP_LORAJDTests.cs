@@ -23,6 +23,7 @@ public class SP_LORAJDTests
         Assert.Equal(Hex("05 03 00 00 00 08 45 88"), cmd.GetReadEquipmentCmd(0x0105, 2, true));
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "258", "772" },
             cmd.HandleReadEquipmentParamCmdResponse(Hex("05 03 10 01 02 03 04 05 06 07 08 09 0A 0B 0C 01 02 03 04 45 FE"), true));
+        Assert.Null(cmd.HandleReadEquipmentParamCmdResponse(Hex("05 83 02 81 30"), true));   // Modbus 异常应答
     }
 
     [Fact]
