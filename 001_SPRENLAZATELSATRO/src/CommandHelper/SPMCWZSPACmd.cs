@@ -49,7 +49,7 @@ public class SPMCWZSPACmd : BaseCmd
         var result = HexStringToByte(str).ToList();
         result.AddRange(ULongToByte(LocalAddress, 1));
 
-        result.Add((byte)CalcSum(result.ToArray()));
+        result.Add(CalcSum(result.ToArray()));
 
         return result.ToArray();
     }
@@ -61,7 +61,7 @@ public class SPMCWZSPACmd : BaseCmd
         var result = HexStringToByte(str).ToList();
         result.InsertRange(1,ULongToByte(LocalAddress, 1));
 
-        result.Add((byte)CalcSum(result.ToArray()));
+        result.Add(CalcSum(result.ToArray()));
 
         return result.ToArray();
     }
@@ -88,7 +88,7 @@ public class SPMCWZSPACmd : BaseCmd
         result.InsertRange(1,ULongToByte(LocalAddress, 1));
         result.AddRange(ULongToByte(State, 1));
 
-        result.Add((byte)CalcSum(result.ToArray()));
+        result.Add(CalcSum(result.ToArray()));
 
         return result.ToArray();
     }

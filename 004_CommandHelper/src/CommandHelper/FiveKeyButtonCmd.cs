@@ -76,7 +76,7 @@ namespace CommandHelper
 
             buffer.Insert(5, PRODUCT_CODE);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }
@@ -117,7 +117,7 @@ namespace CommandHelper
             buffer.Insert(10, (byte)KeyValue);
             buffer.Insert(11, (byte)Enables);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }
@@ -134,7 +134,7 @@ namespace CommandHelper
 
             buffer.Insert(5, PRODUCT_CODE);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }
@@ -178,7 +178,7 @@ namespace CommandHelper
             buffer.Insert(11, (byte)PLValue);
             buffer.Insert(12, (byte)GLValue);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }
@@ -195,7 +195,7 @@ namespace CommandHelper
 
             buffer.Insert(5, PRODUCT_CODE);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }
@@ -238,7 +238,7 @@ namespace CommandHelper
 
             buffer.Insert(5, PRODUCT_CODE);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }
@@ -273,7 +273,7 @@ namespace CommandHelper
 
             buffer.Insert(5, PRODUCT_CODE);
 
-            buffer.Add((byte)CalcSum(buffer.ToArray()));
+            buffer.Add(CalcSum(buffer.ToArray()));
 
             return buffer.ToArray();
         }

@@ -59,7 +59,7 @@ namespace CommandHelper
             var cmd = HexStringToByte("3A 01 43 44 0A");
             cmd[1] = (byte)TargetAddress;
             cmd[2] = (byte)ACTION_READ_STATUS;
-            cmd[3] = (byte)this.CalcSum(cmd.Skip(1).Take(2).ToArray());
+            cmd[3] = this.CalcSum(cmd.Skip(1).Take(2).ToArray());
             return cmd;
         }
 
@@ -95,7 +95,7 @@ namespace CommandHelper
             cmd[1] = (byte)TargetAddress;
             cmd[2] = ACTION_WRITE_STATUS;
             cmd[5] = (byte)status;
-            cmd[6] = (byte)CalcSum(cmd.Skip(1).Take(5).ToArray());
+            cmd[6] = CalcSum(cmd.Skip(1).Take(5).ToArray());
             return cmd;
         }
 

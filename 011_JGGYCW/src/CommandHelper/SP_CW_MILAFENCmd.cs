@@ -110,7 +110,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -154,7 +154,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -180,7 +180,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -205,7 +205,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -253,7 +253,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -351,7 +351,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -438,7 +438,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)model);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -466,7 +466,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -494,7 +494,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -565,7 +565,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)Error);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -593,7 +593,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -640,7 +640,7 @@ namespace CommandHelper
             cmdResultList.InsertRange(10, ULongToByte(DetectionRange, 2));
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -670,7 +670,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)DetectionRange);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -700,7 +700,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -728,7 +728,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -757,7 +757,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)DetectionRange);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -786,7 +786,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -848,7 +848,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -899,7 +899,7 @@ namespace CommandHelper
             cmdResultList.InsertRange(10, ULongToByte(TopAddress, 2));
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -928,7 +928,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -957,7 +957,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1005,7 +1005,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1068,7 +1068,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)OddEven);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1096,7 +1096,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1160,7 +1160,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)RestartimeInitializationMinute);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1188,7 +1188,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1246,7 +1246,7 @@ namespace CommandHelper
             cmdResultList.Add((Byte)ReleaseSensitivity);
 
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 
@@ -1272,7 +1272,7 @@ namespace CommandHelper
             // LocalAddress
             cmdResultList.InsertRange(3, ULongToByte(LocalAddress, 2));
             // Check
-            cmdResultList.Add((Byte)CalcSum(cmdResultList.ToArray()));
+            cmdResultList.Add(CalcSum(cmdResultList.ToArray()));
 
             #endregion
 

@@ -32,7 +32,7 @@ namespace CommandHelper
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
 
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
 
             return cmd.ToArray();
         }
@@ -68,7 +68,7 @@ namespace CommandHelper
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
 
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
 
             return cmd.ToArray();
         }
@@ -137,7 +137,7 @@ namespace CommandHelper
                 }
             }
 
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
 
             return cmd.ToArray();
         }

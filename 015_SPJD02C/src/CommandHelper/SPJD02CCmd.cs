@@ -106,7 +106,7 @@ namespace CommandHelper
                 entities.AddRange(ULongToByte(list[i], (i >= 3 && i <= 6) ? 2 : 1));
             }
             entities.Insert(8, (byte)(entities.Count - 8));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion

@@ -63,7 +63,7 @@ namespace CommandHelper
                 var cmdList = HexStringToByte(str).ToList();
                 cmdList.InsertRange(1, ULongToByte((ulong)TargetAddress, 2));
                 cmdList.InsertRange(3, ULongToByte((ulong)LocalAddress, 2));
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }
@@ -162,7 +162,7 @@ namespace CommandHelper
                 {
                     cmdList.InsertRange(10 + i, ULongToByte((ulong)StateList[i], 1));
                 }
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }
@@ -187,7 +187,7 @@ namespace CommandHelper
                 cmdList.InsertRange(3, ULongToByte((ulong)LocalAddress, 2));
                 cmdList.InsertRange(6, ULongToByte((ulong)ACTION_WRITE_DeviceAddress_PARAM, 1));
                 cmdList.InsertRange(10, ULongToByte((ulong)routeNum, 1));
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }
@@ -212,7 +212,7 @@ namespace CommandHelper
                 cmdList.InsertRange(3, ULongToByte((ulong)LocalAddress, 2));
                 cmdList.InsertRange(6, ULongToByte((ulong)ACTION_WRITE_DeviceRate_PARAM, 1));
                 cmdList.InsertRange(10, ULongToByte((ulong)routeNum, 1));
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }
@@ -240,7 +240,7 @@ namespace CommandHelper
                 var cmdList = HexStringToByte(str).ToList();
                 cmdList.InsertRange(1, ULongToByte((ulong)TargetAddress, 2));
                 cmdList.InsertRange(3, ULongToByte((ulong)LocalAddress, 2));
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }
@@ -306,7 +306,7 @@ namespace CommandHelper
                 var cmdList = HexStringToByte(str).ToList();
                 cmdList.InsertRange(1, ULongToByte((ulong)TargetAddress, 2));
                 cmdList.InsertRange(3, ULongToByte((ulong)LocalAddress, 2));
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }
@@ -364,7 +364,7 @@ namespace CommandHelper
                 cmdList.InsertRange(3, ULongToByte((ulong)LocalAddress, 2));
                 cmdList.InsertRange(6, ULongToByte((ulong)ACTION_WRITE_ADDRESS_PARAM, 1));
                 cmdList.InsertRange(10, ULongToByte((ulong)address, 2));
-                cmdList.Add((byte)CalcSum(cmdList.ToArray()));
+                cmdList.Add(CalcSum(cmdList.ToArray()));
                 return cmdList.ToArray();
             }
         }

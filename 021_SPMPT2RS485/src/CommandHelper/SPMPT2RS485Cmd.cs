@@ -81,7 +81,7 @@ namespace CommandHelper
             var rtnList = HexStringToByte(patternStr).ToList();
             rtnList.InsertRange(1, ULongToByte(TargetAddress, 2));
             rtnList.InsertRange(3, ULongToByte(LocalAddress, 2));
-            rtnList.Add((byte)CalcSum(rtnList.ToArray()));
+            rtnList.Add(CalcSum(rtnList.ToArray()));
             return rtnList.ToArray();
         }
         /// <summary>
@@ -103,7 +103,7 @@ namespace CommandHelper
             rtnList.InsertRange(1, ULongToByte(TargetAddress, 2));
             rtnList.InsertRange(3, ULongToByte(LocalAddress, 2));
             rtnList.Add((byte)Number);
-            rtnList.Add((byte)CalcSum(rtnList.ToArray()));
+            rtnList.Add(CalcSum(rtnList.ToArray()));
             return rtnList.ToArray();
         }
         /// <summary>
@@ -143,7 +143,7 @@ namespace CommandHelper
             var rtnList = HexStringToByte(patternStr).ToList();
             rtnList.InsertRange(1, ULongToByte(TargetAddress, 2));
             rtnList.InsertRange(3, ULongToByte(LocalAddress, 2));
-            rtnList.Add((byte)CalcSum(rtnList.ToArray()));
+            rtnList.Add(CalcSum(rtnList.ToArray()));
             return rtnList.ToArray();
         }
         /// <summary>
@@ -165,7 +165,7 @@ namespace CommandHelper
             rtnList.InsertRange(1, ULongToByte(TargetAddress, 2));
             rtnList.InsertRange(3, ULongToByte(LocalAddress, 2));
             rtnList.Add((byte)Number);
-            rtnList.Add((byte)CalcSum(rtnList.ToArray()));
+            rtnList.Add(CalcSum(rtnList.ToArray()));
             return rtnList.ToArray();
         }
         /// <summary>
@@ -220,7 +220,7 @@ namespace CommandHelper
             rtnList.InsertRange(1, ULongToByte(TargetAddress, 2));
             rtnList.InsertRange(3, ULongToByte(LocalAddress, 2));
             rtnList.Insert(9, (byte)Number);
-            rtnList.Add((byte)CalcSum(rtnList.ToArray()));
+            rtnList.Add(CalcSum(rtnList.ToArray()));
             return rtnList.ToArray();
         }
         /// <summary>
@@ -243,7 +243,7 @@ namespace CommandHelper
             rtnList.InsertRange(3, ULongToByte(LocalAddress, 2));
             rtnList.InsertRange(6, ULongToByte(ACTION_READ_AD_VALUE, 1));
             rtnList.Add((byte)Number);
-            rtnList.Add((byte)CalcSum(rtnList.ToArray()));
+            rtnList.Add(CalcSum(rtnList.ToArray()));
             return rtnList.ToArray();
         }
         /// <summary>

@@ -52,7 +52,7 @@ namespace CommandHelper
             //操作选项
             FrameBytes.InsertRange(9, ULongToByte(xh, 1));
             // 添加校验和
-            FrameBytes.Add((byte)CalcSum(FrameBytes.ToArray()));
+            FrameBytes.Add(CalcSum(FrameBytes.ToArray()));
             return FrameBytes.ToArray();
         }
         public Dictionary<string, string> HandleReadFxCountResponse(byte[] data, string jinCountKey,string chuCountKey)
@@ -121,7 +121,7 @@ namespace CommandHelper
             FrameBytes.InsertRange(10, ULongToByte(jinCount, 4));
             FrameBytes.InsertRange(14, ULongToByte(chuCount, 4));
             // 添加校验和
-            FrameBytes.Add((byte)CalcSum(FrameBytes.ToArray()));
+            FrameBytes.Add(CalcSum(FrameBytes.ToArray()));
             return FrameBytes.ToArray();
         }
         #endregion
@@ -150,7 +150,7 @@ namespace CommandHelper
             //操作选项
             FrameBytes.InsertRange(9, ULongToByte(xh, 1));
             // 添加校验和
-            FrameBytes.Add((byte)CalcSum(FrameBytes.ToArray()));
+            FrameBytes.Add(CalcSum(FrameBytes.ToArray()));
             return FrameBytes.ToArray();
         }
         /// <summary>
@@ -245,7 +245,7 @@ namespace CommandHelper
             //写入值
             FrameBytes.InsertRange(10, ULongToByte(values, 1));
             // 添加校验和
-            FrameBytes.Add((byte)CalcSum(FrameBytes.ToArray()));
+            FrameBytes.Add(CalcSum(FrameBytes.ToArray()));
             return FrameBytes.ToArray();
         }
     }

@@ -59,7 +59,7 @@ namespace CommandHelper
 			cmdlst.InsertRange(6, ULongToByte(BoxAdress, 1));
 
 			//校验
-			cmdlst.Add((byte)CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
+			cmdlst.Add(CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
 
 			//结束
 			cmdlst.Add((byte)0x0A);
@@ -76,7 +76,7 @@ namespace CommandHelper
 			cmdlst.InsertRange(4, ULongToByte(BorderAdress, 1));
 
 			//校验
-			cmdlst.Add((byte)CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
+			cmdlst.Add(CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
 
 			//结束
 			cmdlst.Add((byte)0x0A);
@@ -97,7 +97,7 @@ namespace CommandHelper
 			cmdlst.AddRange(paraDate);
 
 			//校验
-			cmdlst.Add((byte)CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
+			cmdlst.Add(CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
 
 			//结束
 			cmdlst.Add((byte)0x0A);
@@ -114,7 +114,7 @@ namespace CommandHelper
 			cmdlst.InsertRange(4, ULongToByte(BorderAdress, 1));
 
 			//校验
-			cmdlst.Add((byte)CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
+			cmdlst.Add(CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
 
 			//结束
 			cmdlst.Add((byte)0x0A);
@@ -135,7 +135,7 @@ namespace CommandHelper
 			cmdlst.AddRange(ULongToByte(MoudbusIadr, 2));
 
 			//校验
-			cmdlst.Add((byte)CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
+			cmdlst.Add(CalcSum(cmdlst.ToArray().Skip(1).ToArray()));
 
 			//结束
 			cmdlst.Add((byte)0x0A);

@@ -33,7 +33,7 @@ namespace CommandHelper
             List<byte> cmd = HexStringToByte(cmdHead).ToList();
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
         
@@ -79,7 +79,7 @@ namespace CommandHelper
             cmd.InsertRange(10, ULongToByte(Step, 2));
             cmd.InsertRange(12, ULongToByte(DelayTime, 2));
             cmd.InsertRange(14, ULongToByte(CloseTime, 2));
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -95,7 +95,7 @@ namespace CommandHelper
             List<byte> cmd = HexStringToByte(cmdHead).ToList();
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -134,7 +134,7 @@ namespace CommandHelper
             cmd.Insert(9, (byte)Serial);
             cmd.InsertRange(10, ULongToByte(InValue, 4));
             cmd.InsertRange(14, ULongToByte(OutValue, 4));
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -151,7 +151,7 @@ namespace CommandHelper
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmd.Insert(9, (byte)Serial);
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -182,7 +182,7 @@ namespace CommandHelper
             List<byte> cmd = HexStringToByte(cmdHead).ToList();
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));         
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -215,7 +215,7 @@ namespace CommandHelper
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmd.Insert(10, (byte)Distance);
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -231,7 +231,7 @@ namespace CommandHelper
             List<byte> cmd = HexStringToByte(cmdHead).ToList();
             cmd.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmd.InsertRange(3, ULongToByte(LocalAddress, 2));
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -272,7 +272,7 @@ namespace CommandHelper
             cmd.Insert(10, (byte)Switch);
             cmd.Insert(11, (byte)Channel);
             cmd.Insert(12, (byte)Power);
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 

@@ -98,7 +98,7 @@ namespace CommandHelper
             List<byte> res = HexStringToByte(hexCmd).ToList();
             res.InsertRange(1, ULongToByte(TargetAddress, 2));
             res.InsertRange(3, ULongToByte(LocalAddress, 2));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -130,7 +130,7 @@ namespace CommandHelper
             res.InsertRange(3, ULongToByte(LocalAddress, 2));
             res.InsertRange(10, ULongToByte(newTargetAddress, 2));
             res.InsertRange(12, ULongToByte(newLocalAddress, 2));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -166,7 +166,7 @@ namespace CommandHelper
             res.InsertRange(13, ULongToByte(ip3, 1));
             res.InsertRange(14, ULongToByte(ip4, 1));
             res.InsertRange(15, ULongToByte(port, 2));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -201,7 +201,7 @@ namespace CommandHelper
             res.InsertRange(1, ULongToByte(targetAddress, 2));
             res.InsertRange(3, ULongToByte(localAddress, 2));
             res.InsertRange(6, ULongToByte(ACTION_READ_SETINFO, 1));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
         /// <summary>
@@ -238,7 +238,7 @@ namespace CommandHelper
             res.InsertRange(1, ULongToByte(targetAddress, 2));
             res.InsertRange(3, ULongToByte(localAddress, 2));
             res.InsertRange(6, ULongToByte(ACTION_READ_STATE_PARAM, 1));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -270,7 +270,7 @@ namespace CommandHelper
             res.InsertRange(1, ULongToByte(targetAddress, 2));
             res.InsertRange(3, ULongToByte(localAddress, 2));
             res.InsertRange(6, ULongToByte(ACTION_WRITE_FLASH_PARAM, 1));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -302,7 +302,7 @@ namespace CommandHelper
             res.InsertRange(1, ULongToByte(targetAddress, 2));
             res.InsertRange(3, ULongToByte(localAddress, 2));
             res.InsertRange(6, ULongToByte(ACTION_WRITE_RESRT_PARAM, 1));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -344,7 +344,7 @@ namespace CommandHelper
             List<byte> res = HexStringToByte(hexCmd).ToList();
             res.InsertRange(1, ULongToByte(TargetAddress, 2));
             res.InsertRange(3, ULongToByte(LocalAddress, 2));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -376,7 +376,7 @@ namespace CommandHelper
             res.InsertRange(10, ULongToByte(list[0], 1));
             res.InsertRange(11, ULongToByte(list[1], 1));
             res.InsertRange(12, ULongToByte(list[2], 1));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -389,7 +389,7 @@ namespace CommandHelper
             List<byte> res = HexStringToByte(hexCmd).ToList();
             res.InsertRange(1, ULongToByte(TargetAddress, 2));
             res.InsertRange(3, ULongToByte(LocalAddress, 2));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
 
@@ -423,7 +423,7 @@ namespace CommandHelper
             res.InsertRange(11, ULongToByte(list[1], 1));
             res.InsertRange(12, ULongToByte(list[2], 1));
             res.InsertRange(13, ULongToByte(list[3], 1));
-            res.Add((byte)CalcSum(res.ToArray()));
+            res.Add(CalcSum(res.ToArray()));
             return res.ToArray();
         }
     }

@@ -57,7 +57,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -67,7 +67,7 @@ namespace CommandHelper
 
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(3, ULongToByte(TargetAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -78,7 +78,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -110,7 +110,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -121,7 +121,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -153,7 +153,7 @@ namespace CommandHelper
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.Insert(10, (byte)Wireless);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -164,7 +164,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -199,7 +199,7 @@ namespace CommandHelper
             data.InsertRange(20, ULongToByte(RRange[2][1], 2));
             data.InsertRange(22, ULongToByte(RRange[3][0], 2));
             data.InsertRange(24, ULongToByte(RRange[3][1], 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -210,7 +210,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -245,7 +245,7 @@ namespace CommandHelper
             data.InsertRange(20, new byte[] { (byte)COTime[2][1].Hours, (byte)COTime[2][1].Minutes });
             data.InsertRange(22, new byte[] { (byte)COTime[3][0].Hours, (byte)COTime[3][0].Minutes });
             data.InsertRange(24, new byte[] { (byte)COTime[3][1].Hours, (byte)COTime[3][1].Minutes });
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -256,7 +256,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -266,7 +266,7 @@ namespace CommandHelper
 
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(3, ULongToByte(TargetAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -276,7 +276,7 @@ namespace CommandHelper
 
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(3, ULongToByte(TargetAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -286,7 +286,7 @@ namespace CommandHelper
 
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(3, ULongToByte(TargetAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -297,7 +297,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -308,7 +308,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(3, ULongToByte(TargetAddress, 2));
             data.Insert(10, (byte)Speed);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -318,7 +318,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(3, ULongToByte(TargetAddress, 2));
             data.Insert(10, (byte)XinDao);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -342,7 +342,7 @@ namespace CommandHelper
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.InsertRange(10, ULongToByte(R, 1));
             data.InsertRange(11, ULongToByte(TdState, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -353,7 +353,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -390,7 +390,7 @@ namespace CommandHelper
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.Insert(10, IsEnable);
             data.InsertRange(11, Password);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -401,7 +401,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -425,7 +425,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -436,7 +436,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -447,7 +447,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -458,7 +458,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -543,7 +543,7 @@ namespace CommandHelper
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.Insert(10, SleepDelayTime);
             data.Insert(11, (byte)(IsRote ? 1 : 0));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -554,7 +554,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -577,7 +577,7 @@ namespace CommandHelper
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.Insert(10, (byte)BuadRate);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -588,7 +588,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -611,7 +611,7 @@ namespace CommandHelper
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.Insert(10, Model);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -622,7 +622,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -647,7 +647,7 @@ namespace CommandHelper
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
             data.Insert(10, Model);
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 
@@ -658,7 +658,7 @@ namespace CommandHelper
             List<byte> data = HexStringToByte(str).ToList();
             data.InsertRange(1, ULongToByte(TargetAddress, 2));
             data.InsertRange(3, ULongToByte(LocalAddress, 2));
-            data.Add((byte)CalcSum(data.ToArray()));
+            data.Add(CalcSum(data.ToArray()));
             return data.ToArray();
         }
 

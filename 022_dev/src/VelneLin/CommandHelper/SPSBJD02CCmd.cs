@@ -609,7 +609,7 @@ namespace CommandHelper
             List<byte> buf = HexStringToByte(cmd).ToList();
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));
-            buf.Add((byte)CalcSum(buf.ToArray()));
+            buf.Add(CalcSum(buf.ToArray()));
             return buf.ToArray();
         }
         /// <summary>
@@ -646,7 +646,7 @@ namespace CommandHelper
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));
             buf.Insert(10, (byte)v1);
-            buf.Add((byte)CalcSum(buf.ToArray()));
+            buf.Add(CalcSum(buf.ToArray()));
             return buf.ToArray();
         }
         /// <summary>
@@ -661,7 +661,7 @@ namespace CommandHelper
             List<byte> buf = HexStringToByte(cmd).ToList();
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));
-            buf.Add((byte)CalcSum(buf.ToArray()));
+            buf.Add(CalcSum(buf.ToArray()));
             return buf.ToArray();
         }
         /// <summary>
@@ -698,7 +698,7 @@ namespace CommandHelper
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));
             buf.Add((byte)mbps);
-            buf.Add((byte)CalcSum(buf.ToArray()));
+            buf.Add(CalcSum(buf.ToArray()));
             return buf.ToArray();
         }
         /// <summary>
@@ -713,7 +713,7 @@ namespace CommandHelper
             List<byte> buf = HexStringToByte(cmd).ToList();
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));
-            buf.Add((byte)CalcSum(buf.ToArray()));
+            buf.Add(CalcSum(buf.ToArray()));
             return buf.ToArray();
         }
 
@@ -729,7 +729,7 @@ namespace CommandHelper
             List<byte> buf = HexStringToByte(cmd).ToList();
             buf.InsertRange(1, ULongToByte(TargetAddress, 2));
             buf.InsertRange(3, ULongToByte(LocalAddress, 2));
-            buf.Add((byte)CalcSum(buf.ToArray()));
+            buf.Add(CalcSum(buf.ToArray()));
             return buf.ToArray();
         }
 

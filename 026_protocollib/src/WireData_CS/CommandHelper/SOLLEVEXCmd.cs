@@ -63,7 +63,7 @@ namespace CommandHelper
             list.InsertRange(6, ULongToByte(0x44, 1));
             list.InsertRange(9, ULongToByte(xh, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -118,7 +118,7 @@ namespace CommandHelper
 
             list.InsertRange(9, ULongToByte(xh, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -265,7 +265,7 @@ namespace CommandHelper
                 MaxIndex += 4;
             }
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -329,7 +329,7 @@ namespace CommandHelper
                 MaxIndex += 2;
             }
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -365,7 +365,7 @@ namespace CommandHelper
 
             list.InsertRange(9, ULongToByte(xh, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -437,7 +437,7 @@ namespace CommandHelper
 
             list.InsertRange(9, ULongToByte(xh, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -584,7 +584,7 @@ namespace CommandHelper
                 list.InsertRange(10 + i, ULongToByte(count[i], 1));
             }
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -648,7 +648,7 @@ namespace CommandHelper
                 MaxIndex += 1;
             }
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -687,7 +687,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x50, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -747,7 +747,7 @@ namespace CommandHelper
             list.InsertRange(11, ULongToByte(RFChannel, 1));
             list.InsertRange(12, ULongToByte(RFPower, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -769,7 +769,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x50, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -843,7 +843,7 @@ namespace CommandHelper
             list.InsertRange(21, ULongToByte(MountParamvalues.DataBits, 1));
             list.InsertRange(22, ULongToByte(MountParamvalues.StopBits, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -869,7 +869,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x50, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1099,7 +1099,7 @@ namespace CommandHelper
             list.Add((byte)sensorValues11.DianAddress5);
 
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -1112,7 +1112,7 @@ namespace CommandHelper
             string strData = "3A" + ToHex(TargetAddress, 2) + ToHex(LocalAddress, 2) + "0363000101";
             List<byte> bytes = new List<byte>();
             bytes = HexStringToByte(strData).ToList();
-            bytes.Add((Byte)CalcSum(bytes.ToArray()));
+            bytes.Add(CalcSum(bytes.ToArray()));
             return bytes.ToArray();
         }
 
@@ -1121,7 +1121,7 @@ namespace CommandHelper
             string strData = "3A" + ToHex(TargetAddress, 2) + ToHex(LocalAddress, 2) + "0344000101";
             List<byte> bytes = new List<byte>();
             bytes = HexStringToByte(strData).ToList();
-            bytes.Add((Byte)CalcSum(bytes.ToArray()));
+            bytes.Add(CalcSum(bytes.ToArray()));
             return bytes.ToArray();
         }
 
@@ -1141,7 +1141,7 @@ namespace CommandHelper
             string strDa = "3A" + ToHex(TargetAddress, 2) + ToHex(LocalAddress, 2) + "0364007901" + data;
             List<byte> bytes = new List<byte>();
             bytes = HexStringToByte(strDa).ToList();
-            bytes.Add((Byte)CalcSum(bytes.ToArray()));
+            bytes.Add(CalcSum(bytes.ToArray()));
             return bytes.ToArray();
         }
 
@@ -1150,7 +1150,7 @@ namespace CommandHelper
             string strData = "3A" + ToHex(TargetAddress, 2) + ToHex(LocalAddress, 2) + "034D000101";
             List<byte> bytes = new List<byte>();
             bytes = HexStringToByte(strData).ToList();
-            bytes.Add((Byte)CalcSum(bytes.ToArray()));
+            bytes.Add(CalcSum(bytes.ToArray()));
             return bytes.ToArray();
         }
 
@@ -1159,7 +1159,7 @@ namespace CommandHelper
             string strData = "3A" + ToHex(TargetAddress, 2) + ToHex(LocalAddress, 2) + "036D000201" + ToHex(data, 1);
             List<byte> bytes = new List<byte>();
             bytes = HexStringToByte(strData).ToList();
-            bytes.Add((Byte)CalcSum(bytes.ToArray()));
+            bytes.Add(CalcSum(bytes.ToArray()));
             return bytes.ToArray();
         }
         #endregion
@@ -1184,7 +1184,7 @@ namespace CommandHelper
             list.InsertRange(10, ULongToByte(loraChecked, 1));
             list.InsertRange(11, ULongToByte(loraPattern, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1206,7 +1206,7 @@ namespace CommandHelper
 
             list.InsertRange(10, ULongToByte(loraInformation, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1228,7 +1228,7 @@ namespace CommandHelper
 
             list.InsertRange(10, ULongToByte(loraRate, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1248,7 +1248,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x70, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1268,7 +1268,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x70, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1288,7 +1288,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x50, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1308,7 +1308,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x50, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1328,7 +1328,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x4C, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1341,7 +1341,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x56, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1367,7 +1367,7 @@ namespace CommandHelper
 
             list.InsertRange(10, ULongToByte(state, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1387,7 +1387,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(0x50, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1408,7 +1408,7 @@ namespace CommandHelper
 
             list.InsertRange(10, ULongToByte(state, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1429,7 +1429,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(70, 1));
 
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }
@@ -1456,7 +1456,7 @@ namespace CommandHelper
             list.InsertRange(6, ULongToByte(0x21, 1));
 
             list.Add(ULongToByte(xh, 1)[0]);
-            list.Add((Byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
 
             return list.ToArray();
         }

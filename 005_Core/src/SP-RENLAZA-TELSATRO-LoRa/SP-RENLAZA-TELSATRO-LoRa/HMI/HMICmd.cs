@@ -81,7 +81,7 @@ namespace CommandHelper
 
             sendBytes.AddRange(ULongToByte(LocalAddress, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -104,7 +104,7 @@ namespace CommandHelper
 
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -148,7 +148,7 @@ namespace CommandHelper
 
             sendBytes.AddRange(ULongToByte(State, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -217,7 +217,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_ROUTE_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -255,7 +255,7 @@ namespace CommandHelper
             sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_ROUTE_PARAM, 1));
             sendBytes.InsertRange(3, ULongToByte(routeNum, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -276,7 +276,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_RATE_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -314,7 +314,7 @@ namespace CommandHelper
             sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_RATE_PARAM, 1));
             sendBytes.InsertRange(3, ULongToByte(rateNum, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -335,7 +335,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_VERSION_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -380,7 +380,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_SLAVEADDRESS_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -420,7 +420,7 @@ namespace CommandHelper
             sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_SLAVEADDRESS_PARAM, 1));
             sendBytes.InsertRange(3, ULongToByte(addressNum, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -442,7 +442,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_SERIAL_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -486,7 +486,7 @@ namespace CommandHelper
 
             sendBytes.InsertRange(3, SerialParam);
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -508,7 +508,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_RESET_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -529,7 +529,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_PEOPLE_STATE_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -572,7 +572,7 @@ namespace CommandHelper
             sendBytes.InsertRange(2, ULongToByte(ACTION_WRITE_PEOPLE_STATE_PARAM, 1));
             sendBytes.InsertRange(3, ULongToByte(state, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -593,7 +593,7 @@ namespace CommandHelper
             sendBytes.InsertRange(1, ULongToByte(LocalAddress, 1));
             sendBytes.InsertRange(2, ULongToByte(ACTION_READ_MODULE_PARAM, 1));
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }
@@ -640,7 +640,7 @@ namespace CommandHelper
                 sendBytes.AddRange(ULongToByte(item, 1));
             }
 
-            sendBytes.Add((byte)CalcSum(sendBytes.ToArray()));
+            sendBytes.Add(CalcSum(sendBytes.ToArray()));
 
             return sendBytes.ToArray();
         }

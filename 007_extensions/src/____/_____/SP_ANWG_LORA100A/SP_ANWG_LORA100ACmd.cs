@@ -54,7 +54,7 @@ namespace CommandHelper
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_READ_ONLINE_PARAM,1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -69,7 +69,7 @@ namespace CommandHelper
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_READ_STATE_PARAM, 1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -110,7 +110,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_WRITE_STATE_PARAM, 1));
             list.InsertRange(10, ULongToByte(xh, 1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
         //-------------------------------------------------------------------
@@ -126,7 +126,7 @@ namespace CommandHelper
             List<byte> list = HexStringToByte(hexstring).ToList();
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -164,7 +164,7 @@ namespace CommandHelper
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_READ_DeviceAddress_PARAM, 1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -205,7 +205,7 @@ namespace CommandHelper
             list.InsertRange(16, ULongToByte(Serial4, 2));
             list.InsertRange(18, ULongToByte(Serial5, 2));
             list.InsertRange(20, ULongToByte(Serial6, 2));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -218,7 +218,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_WRITE_DeviceAddress_PARAM, 1));
             list.InsertRange(10, ULongToByte(Serial, 1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -231,7 +231,7 @@ namespace CommandHelper
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_WRITE_DeviceAddress_PARAM, 1));
             list.InsertRange(10, ULongToByte(routeNum, 1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -244,7 +244,7 @@ namespace CommandHelper
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
             list.InsertRange(6, ULongToByte(ACTION_WRITE_DeviceAddress_PARAM, 1));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
 
@@ -257,7 +257,7 @@ namespace CommandHelper
             List<byte> list = HexStringToByte(hexstring).ToList();        
             list.InsertRange(1, ULongToByte(TargetAddress, 2));
             list.InsertRange(3, ULongToByte(LocalAddress, 2));
-            list.Add((byte)CalcSum(list.ToArray()));
+            list.Add(CalcSum(list.ToArray()));
             return list.ToArray();
         }
     }

@@ -37,7 +37,7 @@ namespace CommandHelper
             cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
             cmdBuff.InsertRange(6, base.ULongToByte( ACTION_READ_CARD_NUMBER, 1));
             cmdBuff.Add(base.ULongToByte(XuHao, 1)[0]);
-            cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+            cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
             return cmdBuff.ToArray();
 
         }
@@ -91,7 +91,7 @@ namespace CommandHelper
             cmdBuff.InsertRange(6, base.ULongToByte( ACTION_WRITE_CARD_COUNT, 1));
             cmdBuff.InsertRange(9, base.ULongToByte(XuHao, 1));
             cmdBuff.InsertRange(10, base.ULongToByte(CardCountKey, 4));
-            cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+            cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
             return cmdBuff.ToArray();
 
         }
@@ -116,7 +116,7 @@ namespace CommandHelper
             cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
             cmdBuff.InsertRange(6, base.ULongToByte( ACTION_READ_COUNT_VALUE, 1));
             cmdBuff.Add(xuHao[i]);
-            cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+            cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
             retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -160,7 +160,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_WRITE_COUNT_VALUE, 1));
                 cmdBuff.Add(xuHao[i]);
                 cmdBuff.AddRange(base.ULongToByte(idata[i], 4));
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -186,7 +186,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_READ_COUNT_VALUE, 1));
                 cmdBuff.Add(xuHao[i]);
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -244,7 +244,7 @@ namespace CommandHelper
                 cmdBuff.AddRange(base.ULongToByte(interval[i], 2));
                 cmdBuff.AddRange(base.ULongToByte(iclose[i], 2));
                 
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -269,7 +269,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_READ_OUTPUT_STATE, 1));
                 cmdBuff.Add(xuHao[i]);
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -317,7 +317,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_WRITE_OUTPUT_STATE, 1));
                 cmdBuff.Add(xuHao[i]);
                 cmdBuff.AddRange(base.ULongToByte(idata[i], 1));
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -335,7 +335,7 @@ namespace CommandHelper
             cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
             cmdBuff.InsertRange(6, base.ULongToByte( ACTION_WRITE_OUTPUT_STATE, 1));
             cmdBuff.AddRange(new byte[]{(byte)XuHao, (byte)stateVlue});
-            cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+            cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
             return cmdBuff.ToArray();
         }
         #endregion
@@ -358,7 +358,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_READ_OUTPUT_STATE, 1));
                 cmdBuff.Add(xuHao[i]);
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -406,7 +406,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_WRITE_OUTPUT_STATE, 1));
                 cmdBuff.AddRange(new byte[]{xuHao[i],(byte)SaveIdentVlue[i],(byte)OpenTimeVlue[i], (byte)BreakTimeVlue[i]});      
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -431,7 +431,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_READ_CALL_STATE, 1));
                 cmdBuff.Add(xuHao[i]);
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -484,7 +484,7 @@ namespace CommandHelper
                 cmdBuff.AddRange(byteConent[i]);
 
 
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
                 retList.Add(cmdBuff.ToArray());
             }
             return retList;
@@ -506,7 +506,7 @@ namespace CommandHelper
                 cmdBuff.InsertRange(3, base.ULongToByte(LocalAddress, 2));
                 cmdBuff.InsertRange(6, base.ULongToByte( ACTION_WRITE_EDIT_SWITCH, 1));
                 cmdBuff.Add((byte)SwitchValue);
-                cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+                cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
             return cmdBuff.ToArray();
         }
 
@@ -520,7 +520,7 @@ namespace CommandHelper
             cmdBuff.InsertRange(1, TargetAddress);
             cmdBuff.InsertRange(3, LocalAddress);
             cmdBuff.Insert(9, RoadKey);           
-            cmdBuff.Add((byte)CalcSum(cmdBuff.ToArray()));
+            cmdBuff.Add(CalcSum(cmdBuff.ToArray()));
 
             return cmdBuff.ToArray();
 

@@ -88,7 +88,7 @@ namespace CommandHelper
             //第6位`是功能码80，读取ACTION_READ_BASIC_FIVE
             sendData.InsertRange(6, ULongToByte(ACTION_READ_BASIC_FIVE, 1));
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
 
@@ -143,7 +143,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, ULongToByte(baud, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -171,7 +171,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_RF_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -224,7 +224,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_CENTERFREQUENCY_PARAM, ULongToByte(expicit, 1));
             sendData.InsertRange(ACTION_WRITE_CENTERFREQUENCY_PARAM, ULongToByte(load, 1));
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -253,7 +253,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_EIRP_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -298,7 +298,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, ULongToByte(eirp, 1));
             sendData.InsertRange(ACTION_READ_Sdata_PARAM, ULongToByte(ilim, 1));
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -324,7 +324,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, ULongToByte(routeNum, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -347,7 +347,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_SRSTATE_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -388,7 +388,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_SRLENGTH_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -426,7 +426,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, ULongToByte(datalength, 1));
             sendData.InsertRange(ACTION_READ_Sdata_PARAM, ULongToByte(timelength, 1));
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -477,7 +477,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_Sdata_PARAM, datas);
 
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -501,7 +501,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_FREQUENCY_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -538,7 +538,7 @@ namespace CommandHelper
             //数据
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, FrequentBytes);
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -559,7 +559,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_CENTERFREQUENCY_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -596,7 +596,7 @@ namespace CommandHelper
             //数据
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, frequentBytes);
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -618,7 +618,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, ULongToByte(lamp, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
 
@@ -643,7 +643,7 @@ namespace CommandHelper
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, ULongToByte(device, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -666,7 +666,7 @@ namespace CommandHelper
             sendData.InsertRange(9, ULongToByte(ACTION_READ_MAC_PARAM, 1));
 
             //校验和 1个字节 不含第0字节3A
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
 
             return sendData.ToArray();
         }
@@ -706,7 +706,7 @@ namespace CommandHelper
             //数据
             sendData.InsertRange(ACTION_READ_RLENGTH_PARAM, macBytes);
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion
@@ -728,7 +728,7 @@ namespace CommandHelper
             //配置的功能码
             sendData.InsertRange(9, ULongToByte(ACTION_WRITE_FLASH_PARAM, 1));
             //校验值
-            sendData.Add((byte)CalcSum(sendData.ToArray()));
+            sendData.Add(CalcSum(sendData.ToArray()));
             return sendData.ToArray();
         }
         #endregion

@@ -105,7 +105,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_CARD, 1));
             target.InsertRange(9, ULongToByte(xh, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -151,7 +151,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(9, ULongToByte(xh, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -283,7 +283,7 @@ namespace CommandHelper
                 target.InsertRange(10+len, ULongToByte(Lights[i], 4));
                 len += 4;
             }
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -348,7 +348,7 @@ namespace CommandHelper
                 len += 2;
 
             }
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -370,7 +370,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_INPUTSTATE, 1));
             target.InsertRange(9, ULongToByte(xh, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -425,7 +425,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_OUTPUTSTATE, 1));
             target.InsertRange(9, ULongToByte(xh, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -549,7 +549,7 @@ namespace CommandHelper
 
                 target.InsertRange(10 + i, ULongToByte(Lights[i], 1));
             }
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -613,7 +613,7 @@ namespace CommandHelper
 
 
             }
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -634,7 +634,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_RFPARAM, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -681,7 +681,7 @@ namespace CommandHelper
             target.InsertRange(10, ULongToByte(RFSwitch, 1));
             target.InsertRange(11, ULongToByte(RFChannel, 1));
             target.InsertRange(12, ULongToByte(RFPower, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -702,7 +702,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_RFPARAM, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -771,7 +771,7 @@ namespace CommandHelper
             target.InsertRange(21, ULongToByte(MountParamvalues.DataBits, 1));
             target.InsertRange(22, ULongToByte(MountParamvalues.StopBits, 1));
 
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -794,7 +794,7 @@ namespace CommandHelper
             target.InsertRange(6, ULongToByte(ACTION_WRITE_LORAPATTERN, 1));
             target.InsertRange(10, ULongToByte(loraChecked, 1));
             target.InsertRange(11, ULongToByte(loraPattern, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -814,7 +814,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_WRITE_LORAINFORMATION, 1));
             target.InsertRange(10, ULongToByte(loraInformation, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -833,7 +833,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_WRITE_LORAINFORMATION, 1));
             target.InsertRange(10, ULongToByte(loraRate, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -850,7 +850,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_WRITE_LORAINFORMATION, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -867,7 +867,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_WRITE_LORAINFORMATION, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -886,7 +886,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_WRITE_LORABEATTIME, 1));
             target.InsertRange(10, ULongToByte(BeatTime, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -903,7 +903,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_LORAPATTERN, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -920,7 +920,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_LORAINFORMATION, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -937,7 +937,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_LORAINFORMATION, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -954,7 +954,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_LORABEATTIME, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -975,7 +975,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_SERVERPARAM, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -1093,7 +1093,7 @@ namespace CommandHelper
                 target.InsertRange(63 + i, ULongToByte(item, 1));
             }
 
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -1114,7 +1114,7 @@ namespace CommandHelper
             target.InsertRange(1, ULongToByte(TargetAddress, 2));
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_MQTTPARAM, 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -1202,7 +1202,7 @@ namespace CommandHelper
             target.InsertRange(target.Count, HexToByteArray(si));
 
             target.InsertRange(8, ULongToByte(((uint)(target.Count - 8)), 1));
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -1226,7 +1226,7 @@ namespace CommandHelper
             byte[] keyNums = AscToByte(keyvalues);
             target.InsertRange(10, ULongToByte((ulong)keyNums.Length, 2));
             target.InsertRange(12, keyNums);
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }
@@ -1249,7 +1249,7 @@ namespace CommandHelper
             target.InsertRange(3, ULongToByte(LocalAddress, 2));
             target.InsertRange(6, ULongToByte(ACTION_READ_TEST, 1));
             target.Add(ULongToByte(xh, 1)[0]);
-            target.Add((byte)CalcSum(target.ToArray()));
+            target.Add(CalcSum(target.ToArray()));
 
             return target.ToArray();
         }

@@ -34,7 +34,7 @@ namespace CommandHelper
         {
             var cmd = HexStringToByte("3A FF FF FF FF FF 41 00 01 00").ToList();
             cmd[5] = 0xff;
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
 
@@ -71,7 +71,7 @@ namespace CommandHelper
             cmd[9] = OrderCode;
             cmd.AddRange(ULongToByte(TargetAddress, 2));
             cmd.AddRange(ULongToByte(LocalAddress, 2));
-            cmd.Add((byte)CalcSum(cmd.ToArray()));
+            cmd.Add(CalcSum(cmd.ToArray()));
             return cmd.ToArray();
         }
         /// <summary>

@@ -33,7 +33,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -70,7 +70,7 @@ namespace CommandHelper
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
             entities.Insert(0xA, (byte)Model);
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -95,7 +95,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -130,7 +130,7 @@ namespace CommandHelper
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
             entities.Insert(0xA, (byte)Model);
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -149,7 +149,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -201,7 +201,7 @@ namespace CommandHelper
                 entities.InsertRange(0xF, ULongToByte(list[3], 1));
                 entities.InsertRange(0x10, ULongToByte(list[4], 1));
             }
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -226,7 +226,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -271,7 +271,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -306,7 +306,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -330,7 +330,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -372,7 +372,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -395,7 +395,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -437,7 +437,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -460,7 +460,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -507,7 +507,7 @@ namespace CommandHelper
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
             entities.Add((byte)(isOpen ? 0x01 : 0x00));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -528,7 +528,7 @@ namespace CommandHelper
                                   "03" + "    ";
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -559,7 +559,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(3, ULongToByte(TargetAddress, 2));
             entities.Insert(0xA, (byte)v1);
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -578,7 +578,7 @@ namespace CommandHelper
                                   "0D" + "    ";
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(3, ULongToByte(TargetAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -609,7 +609,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(3, ULongToByte(TargetAddress, 2));
             entities.Add((byte)v1);
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -636,7 +636,7 @@ namespace CommandHelper
                                   "02" + "      ";
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(3, ULongToByte(TargetAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -653,7 +653,7 @@ namespace CommandHelper
                                   "01" + "      ";
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(3, ULongToByte(TargetAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
         #endregion
@@ -677,7 +677,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -723,7 +723,7 @@ namespace CommandHelper
             List<byte> entities = HexStringToByte(PacketFormat).ToList();
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 
@@ -766,7 +766,7 @@ namespace CommandHelper
             entities.InsertRange(1, ULongToByte(TargetAddress, 2));
             entities.InsertRange(3, ULongToByte(LocalAddress, 2));
             entities.InsertRange(0xA, HexStringToByte(value));
-            entities.Add((byte)CalcSum(entities.ToArray()));
+            entities.Add(CalcSum(entities.ToArray()));
             return entities.ToArray();
         }
 

@@ -62,7 +62,7 @@ namespace CommandHelper
             cmdlist.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_RF_MOUNT_LORACHANNEL_LORARATE_PARAM, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public Dictionary<string, string> HandleReadRFParamCmdResponse(byte[] data, string RFParamKey)
@@ -97,7 +97,7 @@ namespace CommandHelper
             cmdlist.InsertRange(10, ULongToByte(RFSwitch, 1));
             cmdlist.InsertRange(11, ULongToByte(RFChannel, 1));
             cmdlist.InsertRange(12, ULongToByte(RFPower, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
 
             var desc = ByteToHexString(cmdlist.ToArray());
             return cmdlist.ToArray();
@@ -122,7 +122,7 @@ namespace CommandHelper
             cmdlist.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_RF_MOUNT_LORACHANNEL_LORARATE_PARAM, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public Dictionary<string, MountParam> HandleReadMountCmdResponse(byte[] data, string MountParamKey)
@@ -173,7 +173,7 @@ namespace CommandHelper
             cmdlist.InsertRange(17, ULongToByte(MountParamvalues.CheckDigit, 1));
             cmdlist.InsertRange(18, ULongToByte(MountParamvalues.DataBits, 1));
             cmdlist.InsertRange(19, ULongToByte(MountParamvalues.StopBits, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         #endregion
@@ -198,7 +198,7 @@ namespace CommandHelper
             cmdlist.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_ESD_DEVICE_PARAM, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public Dictionary<string, List<EsdDeviceParam>> HandleReadEsdDeviceParamCmdResponse(byte[] data, string EsdDeviceParamKey)
@@ -281,7 +281,7 @@ namespace CommandHelper
             cmdlist.InsertRange(23, ULongToByte(EsdDeviceParamvalues[4].PollingStartAddress, 1));
             cmdlist.InsertRange(24, ULongToByte(EsdDeviceParamvalues[4].PollingEndAddress, 1));
 
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         #endregion
@@ -303,7 +303,7 @@ namespace CommandHelper
             cmdlist.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_LORA_MODEL, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public Dictionary<string, string> HandleReadLoraModelCmdResponse(byte[] data, string LoraModelKey)
@@ -337,7 +337,7 @@ namespace CommandHelper
             cmdlist.InsertRange(10, ULongToByte(LoraSwitchValue, 1));
             cmdlist.InsertRange(11, ULongToByte(LoraModelValue, 1));
 
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         #endregion
@@ -354,7 +354,7 @@ namespace CommandHelper
             cmdlist.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_RF_MOUNT_LORACHANNEL_LORARATE_PARAM, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public Dictionary<string, string> HandleReadLoraChannelCmdResponse(byte[] data, string LoraChannelKey)
@@ -388,7 +388,7 @@ namespace CommandHelper
             cmdlist.InsertRange(6, ULongToByte(ACTION_WRITE_RF_MOUNT_LORACHANNEL_LORARATE_SAVEDATA_PARAM, 1));
             cmdlist.InsertRange(10, ULongToByte(loraInformation, 1));
 
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         #endregion
@@ -406,7 +406,7 @@ namespace CommandHelper
             cmdlist.InsertRange(1, ULongToByte(TargetAddress, 2));
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_RF_MOUNT_LORACHANNEL_LORARATE_PARAM, 1));
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
 
@@ -424,7 +424,7 @@ namespace CommandHelper
             cmdlist.InsertRange(6, ULongToByte(ACTION_WRITE_RF_MOUNT_LORACHANNEL_LORARATE_SAVEDATA_PARAM, 1));
             cmdlist.InsertRange(10, ULongToByte(loraRate, 1));
 
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         #endregion
@@ -441,7 +441,7 @@ namespace CommandHelper
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_WRITE_RF_MOUNT_LORACHANNEL_LORARATE_SAVEDATA_PARAM, 1));
 
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public byte[] GetWriteSaveLoraDataCmd(uint TargetAddress, uint LocalAddress)
@@ -456,7 +456,7 @@ namespace CommandHelper
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_WRITE_RF_MOUNT_LORACHANNEL_LORARATE_SAVEDATA_PARAM, 1));
 
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
 
@@ -481,7 +481,7 @@ namespace CommandHelper
             cmdlist.InsertRange(3, ULongToByte(LocalAddress, 2));
             cmdlist.InsertRange(6, ULongToByte(ACTION_READ_TEST, 1));
             cmdlist.Add(ULongToByte(xh, 1)[0]);
-            cmdlist.Add((byte)CalcSum(cmdlist.ToArray()));//计算校验码
+            cmdlist.Add(CalcSum(cmdlist.ToArray()));//计算校验码
             return cmdlist.ToArray();
         }
         public Dictionary<string, bool> HandleReadTestCmdResponse(byte[] data, string StateKey)
