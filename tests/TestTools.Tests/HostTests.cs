@@ -126,7 +126,7 @@ public class HostTests
         while (!File.Exists(Path.Combine(root, "TestTools.sln")))
             root = Path.GetDirectoryName(root);
         var sln = File.ReadAllText(Path.Combine(root, "TestTools.sln"));
-        var nodes = MenuNode.Load(Path.Combine(root, "025_TestToolMain/src/TestToolMain/Menu.txt"));
+        var nodes = MenuNode.Load(Path.Combine(root, "TestToolMain/Menu.txt"));
         foreach (var node in nodes.SelectMany(n => n.Children.Count > 0 ? n.Children : new List<MenuNode> { n }))
             Assert.Contains("\\" + node.AssemblyName + ".csproj\"", sln);
     }
