@@ -5,14 +5,14 @@ namespace CommandHelper
 {
     /// <summary>
     /// SP-JD02C 静电监控仪（两路：手环、静电皮）
-    /// LoRa 指令（读/写信道、读/写速率、保存、恢复出厂）继承自 SOLLEVEXCmd（026），页面的 LoRa 处理取自其页面。
+    /// LoRa 指令（读/写信道、读/写速率、保存、恢复出厂）继承自 SOLLEVEXCmd，页面的 LoRa 处理取自 SOLLEVEX 页面。
     /// 帧布局的来源：
-    /// - 产品码 0x0A：同系列静电监控仪 SPJD01CCmd（014）；
+    /// - 产品码 0x0A：同系列静电监控仪 SPJD01CCmd；
     /// - 读状态 0x52 子码 01：SPJD01CCmd.GetReadDeviceStatusCmd（状态 1 字节 + 电阻 2 字节，电阻值/100），这里按两路依次排列；
     /// - 读/写配置参数 0x50/0x70 子码 07：SOLLEVEXCmd 的 RF 参数（无线开关、无线信道、功率各 1 字节），其后接
     ///   SPJD01CCmd 设备参数的电阻报警/恢复值（各 2 字节，×100）与光电开关、光电报警触发时间（各 1 字节），
     ///   字段顺序按页面 k1..k11（光电部分为可选，旧设备不回）；
-    /// - 测试 0x21 子码 03：SP_ANWG_LORA100ACmd.GetTestCmd（007）。
+    /// - 测试 0x21 子码 03：SP_ANWG_LORA100ACmd.GetTestCmd。
     /// </summary>
     public class SPJD02CCmd : SOLLEVEXCmd
     {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 020 DALRETIXSN 页面（DALRETIXSNCmd，原 005 HMICmd.cs 的 SPMCWZSPALORACmd）：3A 地址 功能码 数据 和 / 2A 地址 功能码 数据 和
+/// DALRETIXSN 页面（DALRETIXSNCmd，原名 SPMCWZSPALORACmd）：3A 地址 功能码 数据 和 / 2A 地址 功能码 数据 和
 /// </summary>
 public class DALRETIXSNTests
 {

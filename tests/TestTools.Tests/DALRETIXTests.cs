@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 019 SP-MLORA 页面（DALRETIXCmd）：3A 目标地址(2) 原地址(2) 0A 50/70 00 长度 配置码 数据 和；
+/// DALRETIX（SP-MLORA）页面（DALRETIXCmd）：3A 目标地址(2) 原地址(2) 0A 50/70 00 长度 配置码 数据 和；
 /// 页面以 (App.DeviceLocalAddress, App.DeviceTargetAddress) 调用，此处设备地址 0x0105、上位机地址 0x0002
 /// </summary>
 public class DALRETIXTests

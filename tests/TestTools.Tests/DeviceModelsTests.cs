@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 014 SP_JD01C 页面（程序集 DeviceModels，SPJD01CCmd）：页面按 (App.DeviceLocalAddress=5, App.DeviceTargetAddress=1) 调用，
+/// SP_JD01C 页面（程序集 DeviceModels，SPJD01CCmd）：页面按 (App.DeviceLocalAddress=5, App.DeviceTargetAddress=1) 调用，
 /// 读设备配置/工作状态按 (DeviceLocalAddress, 1)，LoRa 帧只带 DeviceLocalAddress
 /// </summary>
 public class DeviceModelsTests

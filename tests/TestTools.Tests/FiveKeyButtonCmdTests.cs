@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 004 FiveKeyButtonCmd（无页面，公开调用即其功能）：按键、速率、状态、无线测试、测试网关
+/// FiveKeyButtonCmd（无页面，公开调用即其功能）：按键、速率、状态、无线测试、测试网关
 /// </summary>
 public class FiveKeyButtonCmdTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 026 SOLLEVEX 页面（VALTATOR）：SOLLEVEXCmd 的各项作业。设备地址 5（App.DeviceLocalAddress），目标地址 2（App.DeviceTargetAddress）
+/// SOLLEVEX 页面：SOLLEVEXCmd 的各项作业。设备地址 5（App.DeviceLocalAddress），目标地址 2（App.DeviceTargetAddress）
 /// </summary>
 public class SOLLEVEXTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 002 SPAD433ABoxCmd（无页面，公开调用即其功能）：读/写盒子地址、读/写参数、读/写Modbus地址
+/// SPAD433ABoxCmd（无页面，公开调用即其功能）：读/写盒子地址、读/写参数、读/写Modbus地址
 /// </summary>
 public class SPAD433ABoxCmdTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 024 SPYJZDW100B 页面（SPYJZDW100BCmd : SPWG200ACmd）：页面以本机地址 0x0102 与目标 1（或目标地址 3）调用
+/// SPYJZDW100B 页面（SPYJZDW100BCmd : SPWG200ACmd）：页面以本机地址 0x0102 与目标 1（或目标地址 3）调用
 /// </summary>
 public class SPYJZDW100BTests
 {

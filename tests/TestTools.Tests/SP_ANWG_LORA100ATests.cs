@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 007 SP_ANWG_LORA100A 页面（SP_ANWG_LORA100ACmd），页面按 (App.DeviceLocalAddress, App.DeviceTargetAddress) 传地址
+/// SP_ANWG_LORA100A 页面（SP_ANWG_LORA100ACmd），页面按 (App.DeviceLocalAddress, App.DeviceTargetAddress) 传地址
 /// </summary>
 public class SP_ANWG_LORA100ATests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 008 SP_BP375YRWRP 页面：读/写本机与目的地址，读/写蹲位状态（协议1；协议2 为 Modbus RTU）（SPBP375YRWRPCmd）
+/// SP_BP375YRWRP 页面：读/写本机与目的地址，读/写蹲位状态（协议1；协议2 为 Modbus RTU）（SPBP375YRWRPCmd）
 /// </summary>
 public class SP_BP375YRWRPTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 009 SP_CAN 页面：读/写CAN节点参数、重启设备、查询版本（SP_CANCmd）
+/// SP_CAN 页面：读/写CAN节点参数、重启设备、查询版本（SP_CANCmd）
 /// </summary>
 public class SP_CANTests
 {

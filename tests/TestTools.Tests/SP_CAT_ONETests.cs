@@ -5,7 +5,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 010 SP_CAT_ONE 页面（SP_CAT_ONECmd）。帧中目的地址 1、本机地址 2
+/// SP_CAT_ONE 页面（SP_CAT_ONECmd）。帧中目的地址 1、本机地址 2
 /// </summary>
 public class SP_CAT_ONETests
 {

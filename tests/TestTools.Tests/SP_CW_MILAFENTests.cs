@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 011 SP_CW_MILAFEN 页面（SP_CW_MILAFENCmd），页面按 (App.DeviceLocalAddress, App.DeviceTargetAddress) 传地址；
+/// SP_CW_MILAFEN 页面（SP_CW_MILAFENCmd），页面按 (App.DeviceLocalAddress, App.DeviceTargetAddress) 传地址；
 /// 应答 2A 本机 目标 0E 功能码 长度(2) 数据.. 校验和，页面按 ExeFunCode 分发
 /// </summary>
 public class SP_CW_MILAFENTests

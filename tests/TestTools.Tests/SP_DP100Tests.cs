@@ -6,7 +6,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 012 SP_DP100：本地从机表（DataAccess、SqLiteHelper，临时数据库）与设备的版本、轮询表（SP_DP100Cmd）
+/// SP_DP100：本地从机表（DataAccess、SqLiteHelper，临时数据库）与设备的版本、轮询表（SP_DP100Cmd）
 /// </summary>
 public class SP_DP100Tests
 {

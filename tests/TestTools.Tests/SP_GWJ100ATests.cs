@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 013 SP_GWJ100A 页面（SPGWJ100ACmd），页面按 (App.DeviceLocalAddress, 1) 传地址；设备地址取 0x0102
+/// SP_GWJ100A 页面（SPGWJ100ACmd），页面按 (App.DeviceLocalAddress, 1) 传地址；设备地址取 0x0102
 /// </summary>
 public class SP_GWJ100ATests
 {

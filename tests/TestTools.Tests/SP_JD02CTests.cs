@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 015 SP_JD02C 页面（SPJD02CCmd : SOLLEVEXCmd）。设备地址取 0x0102：
+/// SP_JD02C 页面（SPJD02CCmd : SOLLEVEXCmd）。设备地址取 0x0102：
 /// 配置/状态/测试按 (App.DeviceLocalAddress, 1 或 App.DeviceTargetAddress) 传地址，LoRa 指令按 (1, App.DeviceLocalAddress)
 /// </summary>
 public class SP_JD02CTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 016 SP_JD04D 页面（SPJD04DCmd）：页面以 (App.DeviceLocalAddress, App.DeviceTargetAddress) 调用，此处为 (5, 1)
+/// SP_JD04D 页面（SPJD04DCmd）：页面以 (App.DeviceLocalAddress, App.DeviceTargetAddress) 调用，此处为 (5, 1)
 /// </summary>
 public class SP_JD04DTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 003 SP_JS01A 页面：计数参数、方向计数值、复位状态、距离设置、RF设置（SPJS01ACmd）
+/// SP_JS01A 页面：计数参数、方向计数值、复位状态、距离设置、RF设置（SPJS01ACmd）
 /// 页面以 (App.DeviceLocalAddress, App.DeviceTargetAddress) 作为 (TargetAddress, LocalAddress)，这里取 1、2
 /// </summary>
 public class SP_JS01ATests

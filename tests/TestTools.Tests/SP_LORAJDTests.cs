@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 017 SP_LORAJD 页面（SP_LORAJDCmd）：3A 协议与 Modbus（Sendway）两种报文
+/// SP_LORAJD 页面（SP_LORAJDCmd）：3A 协议与 Modbus（Sendway）两种报文
 /// </summary>
 public class SP_LORAJDTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 018 SP_LORASN 页面（SP_LORASNCmd），地址按页面的传法：帧 [1..2] 为 DeviceLocalAddress
+/// SP_LORASN 页面（SP_LORASNCmd），地址按页面的传法：帧 [1..2] 为 DeviceLocalAddress
 /// </summary>
 public class SP_LORASNTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 021 SP_MPT2RS485 页面（SPMPT2RS485Cmd）。页面以 (App.DeviceLocalAddress, 1) 作为 (TargetAddress, LocalAddress)，这里取 5、1
+/// SP_MPT2RS485 页面（SPMPT2RS485Cmd）。页面以 (App.DeviceLocalAddress, 1) 作为 (TargetAddress, LocalAddress)，这里取 5、1
 /// </summary>
 public class SP_MPT2RS485Tests
 {

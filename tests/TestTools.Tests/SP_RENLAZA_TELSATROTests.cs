@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 001 SP_RENLAZA_TELSATRO 页面：读/写地址、读/写状态（SPMCWZSPACmd）
+/// SP_RENLAZA_TELSATRO 页面：读/写地址、读/写状态（SPMCWZSPACmd）
 /// </summary>
 public class SP_RENLAZA_TELSATROTests
 {

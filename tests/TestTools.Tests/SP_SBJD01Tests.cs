@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 006 SP_SBJD01 页面（SPSBJD01Cmd）：页面按 (App.DeviceLocalAddress=5, App.DeviceTargetAddress=1) 调用，
+/// SP_SBJD01 页面（SPSBJD01Cmd）：页面按 (App.DeviceLocalAddress=5, App.DeviceTargetAddress=1) 调用，
 /// 读设备配置/工作状态按 (DeviceLocalAddress, 1)，LoRa 帧只带 DeviceLocalAddress
 /// </summary>
 public class SP_SBJD01Tests

@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 022 SP_SBJD02C 页面（SPSBJD02CCmd）：页面以 (App.DeviceLocalAddress, App.DeviceTargetAddress) 调用，此处为 (5, 1)；
+/// SP_SBJD02C 页面（SPSBJD02CCmd）：页面以 (App.DeviceLocalAddress, App.DeviceTargetAddress) 调用，此处为 (5, 1)；
 /// 0x0A 帧为 CRC16 校验，0x0C（LoRa 模块）帧为累加和校验
 /// </summary>
 public class SP_SBJD02CTests

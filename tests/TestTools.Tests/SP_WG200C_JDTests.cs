@@ -4,7 +4,7 @@ using Xunit;
 namespace TestTools.Tests;
 
 /// <summary>
-/// 023 SP_WG200C_JD 页面（SOLLEVEX_JD_Cmd）：页面以 (本机地址, 目标地址) = (0x0102, 3) 调用
+/// SP_WG200C_JD 页面（SOLLEVEX_JD_Cmd）：页面以 (本机地址, 目标地址) = (0x0102, 3) 调用
 /// </summary>
 public class SP_WG200C_JDTests
 {
