@@ -1,4 +1,4 @@
-namespace SP_ANWG_LORA100A.Properties {
+namespace SP_LORAJD.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
