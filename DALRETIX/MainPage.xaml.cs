@@ -148,9 +148,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
+            App.SendData((cmd.GetReadModuleCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
         }
 
         private void HandModuleCommnd(byte[] bytes)
@@ -184,9 +182,7 @@ namespace DALRETIX
             }
             uint baud = (uint)cbColorSelect.SelectedIndex;
 
-            App.SerialPortHelper?.SendData(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,baud));
-            App.TcpHelper?.SendDataSync(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, baud));
-            App.TcpServerSendData(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, baud));
+            App.SendData(cmd.WriteBaudCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,baud));
         }
 
         /// <summary>
@@ -201,9 +197,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.GetRFParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandRFCommnd(byte[] bytes)
@@ -277,9 +271,7 @@ namespace DALRETIX
                 uint guide = uint.Parse(tb_Guide.Text);
                 uint ecplicit = uint.Parse(tb_Explicit.Text);
                 uint load = uint.Parse(tb_Load.Text);
-                App.SerialPortHelper?.SendData((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
-                App.TcpHelper?.SendDataSync((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
-                App.TcpServerSendData((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
+                App.SendData((cmd.WriteRFCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, spsp, bandwidth, encode, guide, ecplicit, load)));
             }
             catch (Exception)
             {
@@ -299,9 +291,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.GetEIRPParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandEIRPCommnd(byte[] bytes)
@@ -343,9 +333,7 @@ namespace DALRETIX
 
                 uint eirp = uint.Parse(tb_EIRP.Text);
                 uint ilim = uint.Parse(tb_ILIM.Text);
-                App.SerialPortHelper?.SendData((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
-                App.TcpHelper?.SendDataSync((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
-                App.TcpServerSendData((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
+                App.SendData((cmd.WriteEIRPCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, eirp, ilim)));
 
             }
             catch (Exception)
@@ -383,9 +371,7 @@ namespace DALRETIX
                 }
                 uint sr_route = uint.Parse(txtRoute.Text);
 
-                App.SerialPortHelper?.SendData((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
-                App.TcpHelper?.SendDataSync((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
-                App.TcpServerSendData((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
+                App.SendData((cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, sr_route)));
 
             }
             catch (Exception)
@@ -406,9 +392,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.GetSRStateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         /// <summary>
@@ -450,9 +434,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress,App.DeviceTargetAddress)));
+            App.SendData((cmd.GetSRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandtSRLengthCommnd(byte[] bytes)
@@ -504,9 +486,7 @@ namespace DALRETIX
 
             uint time_out =(uint)Math.Round(double.Parse(tb_timelength.Text) * 10);
 
-            App.SerialPortHelper?.SendData((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
-            App.TcpHelper?.SendDataSync((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
-            App.TcpServerSendData((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
+            App.SendData((cmd.GetRLENGTHParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, length, time_out)));
 
         }
         private void HandtRDataCommnd(byte[] bytes)
@@ -555,9 +535,7 @@ namespace DALRETIX
             }
             uint time_out =(uint)Math.Round(double.Parse(tb_timelength.Text) * 10);
             string data = tb_data.Text;
-            App.SerialPortHelper?.SendData((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
-            App.TcpHelper?.SendDataSync((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
-            App.TcpServerSendData((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
+            App.SendData((cmd.GetSdataParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data, time_out)));
         }
         /// <summary>
         /// 查询跳频设置(FF FD F4 00 01 11  50  01 0C 00000000 1538 16)
@@ -571,9 +549,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.GetFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandFrequencyCommnd(byte[] bytes)
@@ -606,9 +582,7 @@ namespace DALRETIX
 
             int num = int.Parse(tb_frequency.Text);
 
-            App.SerialPortHelper?.SendData((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpHelper?.SendDataSync((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpServerSendData((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.SendData((cmd.WriteFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
 
         }
 
@@ -624,9 +598,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.GetCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandCenterFrequencyCommnd(byte[] bytes)
@@ -659,9 +631,7 @@ namespace DALRETIX
 
             int num = int.Parse(tb_centerfrequency.Text);
 
-            App.SerialPortHelper?.SendData((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpHelper?.SendDataSync((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpServerSendData((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.SendData((cmd.WriteCenterFrequentParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
         }
 
         /// <summary>
@@ -685,9 +655,7 @@ namespace DALRETIX
             }
             uint num = (uint)cb_Instructionstate.SelectedIndex;
 
-            App.SerialPortHelper?.SendData((cmd.WriteLampCmd( App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpHelper?.SendDataSync((cmd.WriteLampCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpServerSendData((cmd.WriteLampCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.SendData((cmd.WriteLampCmd( App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
         }
 
         /// <summary>
@@ -711,9 +679,7 @@ namespace DALRETIX
             }
             uint num = (uint)cb_Devicemode.SelectedIndex;
 
-            App.SerialPortHelper?.SendData((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpHelper?.SendDataSync((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
-            App.TcpServerSendData((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
+            App.SendData((cmd.WriteDeviceCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, num)));
         }
 
         /// <summary>
@@ -728,9 +694,7 @@ namespace DALRETIX
             {
                 return;
             }
-            App.SerialPortHelper?.SendData((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.GetMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
         }
 
         private void HandGetMacCommnd(byte[] bytes)
@@ -800,9 +764,7 @@ namespace DALRETIX
 
             string data = tb_one.Text+tb_two.Text+tb_three.Text+tb_four.Text+tb_five.Text+tb_six.Text;
 
-            App.SerialPortHelper?.SendData((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,data)));
-            App.TcpHelper?.SendDataSync((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data)));
-            App.TcpServerSendData((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, data)));
+            App.SendData((cmd.WriteMacParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress,data)));
         }
 
         /// <summary>
@@ -818,9 +780,7 @@ namespace DALRETIX
                 return;
             }
 
-            App.SerialPortHelper?.SendData((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpHelper?.SendDataSync((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
-            App.TcpServerSendData((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
+            App.SendData((cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress)));
 
         }
 

@@ -179,9 +179,7 @@ namespace DALRETIXSN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -228,9 +226,7 @@ namespace DALRETIXSN
                 }
                 uint value = uint.Parse(txtRoute.Text);
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpServerSendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
+                App.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -254,9 +250,7 @@ namespace DALRETIXSN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetRateParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetRateParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress));
 
             }
             catch (Exception)
@@ -294,9 +288,7 @@ namespace DALRETIXSN
                 }
                 uint value = uint.Parse(txtRate.SelectedIndex.ToString());
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpServerSendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
+                App.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -319,9 +311,7 @@ namespace DALRETIXSN
                 }
                 
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.GetVersionParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -355,9 +345,7 @@ namespace DALRETIXSN
                     return;
                 }
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.GetSlaveAddressParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -395,9 +383,7 @@ namespace DALRETIXSN
 
                 uint value = uint.Parse(txtslaveaddress.Text);
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpServerSendData(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
+                App.SendData(cmd.WriteSlaveAddressCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {
@@ -419,9 +405,7 @@ namespace DALRETIXSN
                     return;
                 }
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.GetSerialParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -476,9 +460,7 @@ namespace DALRETIXSN
                 value.Add(uint.Parse(txtbit.SelectedIndex.ToString()));
                 value.Add(uint.Parse(txtodd.SelectedIndex.ToString()));
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
-                App.TcpHelper?.SendDataSync(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
-                App.TcpServerSendData(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
+                App.SendData(cmd.WriteSerialCmdResponse(App.DeviceLocalAddress, value.ConvertAll(x => (byte)x).ToArray()));
             }
             catch (Exception)
 
@@ -498,9 +480,7 @@ namespace DALRETIXSN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.ResetParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.ResetParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.ResetParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.ResetParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -523,9 +503,7 @@ namespace DALRETIXSN
                     return;
                 }
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
+                App.SendData(cmd.GetModuleParamCmd(App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -601,9 +579,7 @@ namespace DALRETIXSN
                 value.Add(uint.Parse(txtcontrol3.SelectedIndex.ToString()));
                 value.Add(uint.Parse(txtcontrol4.SelectedIndex.ToString()));
                 //发送串口数据
-                App.SerialPortHelper?.SendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
-                App.TcpServerSendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
+                App.SendData(cmd.HandWriteControlCmdResponse(App.DeviceLocalAddress, value));
             }
             catch (Exception)
             {

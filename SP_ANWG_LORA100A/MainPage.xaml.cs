@@ -143,11 +143,7 @@ namespace SP_ANWG_LORA100A
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(
-                cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(
-                cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(
+            App.SendData(
                 cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
@@ -175,11 +171,7 @@ namespace SP_ANWG_LORA100A
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(
-                cmd.GetReadOnLineCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(
-                cmd.GetReadOnLineCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(
+            App.SendData(
                 cmd.GetReadOnLineCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         /// <summary>
@@ -194,11 +186,7 @@ namespace SP_ANWG_LORA100A
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(
-                cmd.GetReadStateCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(
-                cmd.GetReadStateCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(
+            App.SendData(
                 cmd.GetReadStateCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         /// <summary>
@@ -286,9 +274,7 @@ namespace SP_ANWG_LORA100A
                     state = 0xFF;
                     break;
             }
-            App.SerialPortHelper?.SendData(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
-            App.TcpHelper?.SendDataSync(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
-            App.TcpServerSendData(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
+            App.SendData(cmd.HandWriteStateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, state));
         }
         /// <summary>
         /// 自动写状态指令开始
@@ -430,11 +416,7 @@ namespace SP_ANWG_LORA100A
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(
-                cmd.GetReadDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(
-                cmd.GetReadDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(
+            App.SendData(
                 cmd.GetReadDeviceAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
@@ -507,9 +489,7 @@ namespace SP_ANWG_LORA100A
                 uint serialAdd4 = uint.Parse(SerialAddress4.Text);
                 uint serialAdd5 = uint.Parse(SerialAddress5.Text);
                 uint serialAdd6 = uint.Parse(SerialAddress6.Text);
-                App.SerialPortHelper?.SendData(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
-                App.TcpServerSendData(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
+                App.SendData(cmd.HandWriteDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd1, serialAdd2, serialAdd3, serialAdd4, serialAdd5, serialAdd6));
             }
             catch (Exception)
             {
@@ -536,9 +516,7 @@ namespace SP_ANWG_LORA100A
             else
             {
                 uint serialAdd = uint.Parse(cbSelectDevice.Text);
-                App.SerialPortHelper?.SendData(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
-                App.TcpServerSendData(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
+                App.SendData(cmd.HandWriteSingleDeviceAddressCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, serialAdd));
             }
         }
 
@@ -564,9 +542,7 @@ namespace SP_ANWG_LORA100A
                     return;
                 }
                 uint route = uint.Parse(txtRoute.Text);
-                App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
-                App.TcpServerSendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
+                App.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route));
             }
             catch (Exception)
             {

@@ -204,9 +204,7 @@ namespace SP_CAT_ONE
                 #endregion   
                 uint transfersMode = 0;
                 uint.TryParse(cbTransfersMode.SelectedValue.ToString(), out transfersMode);
-                App.SerialPortHelper?.SendData(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
-                App.TcpHelper?.SendDataSync(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
-                App.TcpServerSendData(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
+                App.SendData(cmd.WriteIPCmd(App.DeviceTargetAddress, App.DeviceLocalAddress, transfersMode, ipChar[0], ipChar[1], ipChar[2], ipChar[3], port));
 
             }
             catch (Exception)
@@ -253,9 +251,7 @@ namespace SP_CAT_ONE
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.SendData(cmd.GetReadSetInfoCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -319,9 +315,7 @@ namespace SP_CAT_ONE
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.SendData(cmd.GetPeopleStateCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -378,9 +372,7 @@ namespace SP_CAT_ONE
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.SendData(cmd.WriteFlashCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -430,9 +422,7 @@ namespace SP_CAT_ONE
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.SendData(cmd.WriteResetCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -494,9 +484,7 @@ namespace SP_CAT_ONE
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.WriteNTPTestCmd());
-                App.TcpHelper?.SendDataSync(cmd.WriteNTPTestCmd());
-                App.TcpServerSendData(cmd.WriteNTPTestCmd());
+                App.SendData(cmd.WriteNTPTestCmd());
             }
             catch (Exception)
             {
@@ -517,9 +505,7 @@ namespace SP_CAT_ONE
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.SendData(cmd.GetReadSlaveAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         /// <summary>
         /// 处理读从机地址命令回应
@@ -610,9 +596,7 @@ namespace SP_CAT_ONE
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.SendData(cmd.GetReadSerialPortParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
 
         }
         /// <summary>
@@ -698,9 +682,7 @@ namespace SP_CAT_ONE
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.SendData(cmd.GetReadRestartCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
 
         private void HandleReadRestart(byte[] bytes)

@@ -210,9 +210,7 @@ namespace SP_JD02C
 
             if (!CommValidate())
                 return;
-            App.SerialPortHelper?.SendData(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
-            App.TcpHelper?.SendDataSync(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
-            App.TcpServerSendData(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
+            App.SendData(cmd.GetReadElectrostaticMonitorCmd(App.DeviceLocalAddress, 1));
         }
 
         /// <summary>
@@ -249,9 +247,7 @@ namespace SP_JD02C
         {
             if (!CommValidate())
                 return;
-            App.SerialPortHelper?.SendData(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
-            App.TcpHelper?.SendDataSync(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
-            App.TcpServerSendData(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
+            App.SendData(cmd.GetReadConfigurationParamCmd(App.DeviceLocalAddress, 1));
         }
 
         /// <summary>
@@ -523,9 +519,7 @@ namespace SP_JD02C
             if (!CommValidate())
                 return;
             byte[] m = cmd.GetReadLoraPatternCmd(App.DeviceLocalAddress, App.DeviceTargetAddress);
-            App.SerialPortHelper?.SendData(m);
-            App.TcpHelper?.SendDataSync(m);
-            App.TcpServerSendData(m);
+            App.SendData(m);
         }
         private void btnWritelora_Click(object sender, RoutedEventArgs e)
         {
@@ -536,9 +530,7 @@ namespace SP_JD02C
             if (!CommValidate())
                 return;
             byte[] m = cmd.GetReadLoraInformationCmd(1, App.DeviceLocalAddress);
-            App.SerialPortHelper?.SendData(m);
-            App.TcpHelper?.SendDataSync(m);
-            App.TcpServerSendData(m);
+            App.SendData(m);
 
         }
         private void btnWriteloraInformat_Click(object sender, RoutedEventArgs e)
@@ -560,9 +552,7 @@ namespace SP_JD02C
             if (!CommValidate())
                 return;
             byte[] m = cmd.GetReadLoraRateCmd(1, App.DeviceLocalAddress);
-            App.SerialPortHelper?.SendData(m);
-            App.TcpHelper?.SendDataSync(m);
-            App.TcpServerSendData(m);
+            App.SendData(m);
 
         }
         private void btnWriteloraRate_Click(object sender, RoutedEventArgs e)

@@ -159,9 +159,7 @@ namespace SP_LORAJD
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
-            App.TcpHelper?.SendDataSync(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
-            App.TcpServerSendData(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
+            App.SendData(cmd.GetReadEquipmentCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
         }
         private void HandCommnd(byte[] bytes, bool isModbus)
         {
@@ -266,9 +264,7 @@ namespace SP_LORAJD
 
             }
 
-            App.SerialPortHelper?.SendData(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
-            App.TcpHelper?.SendDataSync(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
-            App.TcpServerSendData(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
+            App.SendData(cmd.HandWriteEquipmentParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, ls, mo.Sendway));
         }
         private void WriteRoute_Click(object sender, RoutedEventArgs e)
         {
@@ -295,9 +291,7 @@ namespace SP_LORAJD
 
 
 
-                App.SerialPortHelper?.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
-                App.TcpServerSendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
+                App.SendData(cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
 
             }
             catch (Exception ex)
@@ -332,9 +326,7 @@ namespace SP_LORAJD
                 }
                 uint route = uint.Parse(txtRate.Text);
 
-                App.SerialPortHelper?.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
-                App.TcpServerSendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
+                App.SendData(cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
 
             }
             catch (Exception ex)
@@ -351,9 +343,7 @@ namespace SP_LORAJD
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
-            App.TcpHelper?.SendDataSync(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
-            App.TcpServerSendData(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
+            App.SendData(cmd.GetReadVersionCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
         }
         private void HandVersionCommnd(byte[] bytes, bool isModbus)
         {
@@ -371,9 +361,7 @@ namespace SP_LORAJD
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
-            App.TcpHelper?.SendDataSync(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
-            App.TcpServerSendData(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
+            App.SendData(cmd.GetReadAddressCmd(App.DeviceLocalAddress, App.DeviceTargetAddress, mo.Sendway));
         }
         private void HandAddressCommnd(byte[] bytes, bool isModbus)
         {
@@ -405,9 +393,7 @@ namespace SP_LORAJD
 
                 uint route = uint.Parse(mo.Address);
 
-                App.SerialPortHelper?.SendData(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
-                App.TcpServerSendData(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
+                App.SendData(cmd.HandWriteAddressParamCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route, mo.Sendway));
             }
             catch (Exception ex)
             {

@@ -302,9 +302,7 @@ namespace SP_LORASN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpServerSendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SendData(cmd.GetRouteParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -346,9 +344,7 @@ namespace SP_LORASN
                 }
                 uint route = uint.Parse(txtRoute.Text);
                 byte[] sendBytes = cmd.HandWriteRouteCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, route);
-                App.SerialPortHelper?.SendData(sendBytes);
-                App.TcpHelper?.SendDataSync(sendBytes);
-                App.TcpServerSendData(sendBytes);
+                App.SendData(sendBytes);
             }
             catch (Exception)
             {
@@ -366,9 +362,7 @@ namespace SP_LORASN
                     return;
                 }
 
-                App.SerialPortHelper?.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpServerSendData(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SendData(cmd.GetRateParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -415,9 +409,7 @@ namespace SP_LORASN
                 }
                 uint Rate = uint.Parse(txtRate.SelectedIndex.ToString());
                 byte[] sendBytes = cmd.HandWriteRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, Rate);
-                App.SerialPortHelper?.SendData(sendBytes);
-                App.TcpHelper?.SendDataSync(sendBytes);
-                App.TcpServerSendData(sendBytes);
+                App.SendData(sendBytes);
             }
             catch (Exception)
             {
@@ -434,9 +426,7 @@ namespace SP_LORASN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpServerSendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -451,9 +441,7 @@ namespace SP_LORASN
             {
                 return;
             }
-            App.SerialPortHelper?.SendData(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpHelper?.SendDataSync(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
-            App.TcpServerSendData(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
+            App.SendData(cmd.WriteFlashParamCmd(App.DeviceLocalAddress, App.DeviceTargetAddress));
         }
         public bool CommValidate(string key = "")
         {
@@ -474,9 +462,7 @@ namespace SP_LORASN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.SendData(cmd.GetReadSerialParamCmd(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -517,9 +503,7 @@ namespace SP_LORASN
                 uint odd = uint.Parse(cbOdd_evenCheck.SelectedIndex.ToString());
 
                 byte[] sendBytes = cmd.HandWriteSerialRateCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress, baudrate, datap, odd);
-                App.SerialPortHelper?.SendData(sendBytes);
-                App.TcpHelper?.SendDataSync(sendBytes);
-                App.TcpServerSendData(sendBytes);
+                App.SendData(sendBytes);
             }
             catch (Exception ex)
             {
@@ -536,9 +520,7 @@ namespace SP_LORASN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpServerSendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SendData(cmd.HandWriteResetCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -554,9 +536,7 @@ namespace SP_LORASN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpHelper?.SendDataSync(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
-                App.TcpServerSendData(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
+                App.SendData(cmd.GoCollocate(App.DeviceTargetAddress, App.DeviceLocalAddress));
             }
             catch (Exception)
             {
@@ -581,9 +561,7 @@ namespace SP_LORASN
                 {
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpHelper?.SendDataSync(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
-                App.TcpServerSendData(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
+                App.SendData(cmd.HandReadRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress));
             }
             catch (Exception)
             {
@@ -625,13 +603,7 @@ namespace SP_LORASN
                     InitMinute.Focus();
                     return;
                 }
-                App.SerialPortHelper?.SendData(cmd.
-                    HandWriteRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress,
-                    uint.Parse(ReHour.Text), uint.Parse(ReMinute.Text), uint.Parse(InitHour.Text), uint.Parse(InitMinute.Text)));
-                App.TcpHelper?.SendDataSync(cmd.
-                    HandWriteRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress,
-                    uint.Parse(ReHour.Text), uint.Parse(ReMinute.Text), uint.Parse(InitHour.Text), uint.Parse(InitMinute.Text)));
-                App.TcpServerSendData(cmd.
+                App.SendData(cmd.
                     HandWriteRestartCmdResponse(App.DeviceLocalAddress, App.DeviceTargetAddress,
                     uint.Parse(ReHour.Text), uint.Parse(ReMinute.Text), uint.Parse(InitHour.Text), uint.Parse(InitMinute.Text)));
             }
