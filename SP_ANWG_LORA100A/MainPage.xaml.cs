@@ -308,6 +308,11 @@ namespace SP_ANWG_LORA100A
                 App.AddSystemLog(LogLevelEnum.Success, "请填写间隔时间（毫秒）");
                 txtintervaTime.Focus();
             }
+            else if (!int.TryParse(txtintervaTime.Text, out _))
+            {
+                App.AddSystemLog(LogLevelEnum.Success, "间隔时间请输入数字");
+                txtintervaTime.Focus();
+            }
             else if (cbColorSelect.SelectedIndex <= -1)
             {
                 App.AddSystemLog(LogLevelEnum.Success, "请选择颜色");
